@@ -1,0 +1,18 @@
+/*
+ * Fills its layer from the current theme's building1ParallaxPrefab list, then starts the shared
+ * recycling loop.
+ */
+using UnityEngine;
+
+public class TG_CreateBackground1 : TG_CreateAnotherOnTheEnd {
+    // Use this for initialization
+    void Start() {
+        prefabs = TG_ThemeManager.instance.currentTheme.building1ParallaxPrefab;
+        Init();
+    }
+
+    // Update is called once per frame
+    void LateUpdate() {
+        base.LateUpdate();
+    }
+}

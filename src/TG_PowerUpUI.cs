@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TG_PowerUpUI : MonoBehaviour {
+
+    public TG_UIAnimations uiAnimation;
+
+}

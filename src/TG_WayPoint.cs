@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TG_WayPoint : MonoBehaviour {
+
+	public bool isStartWayPoint;
+
+}
