@@ -18,7 +18,7 @@ public class TG_GoogleAnalyticManager : MonoBehaviour
 		GoogleAnalytics.StartTracking ();
 	}
 
-	public void TrackEvent (string category, string action, string label, int value)
+	public void TrackEvent (string category, string action, string label = "", int value = 0)
 	{
 		if (GoogleAnalytics.Client == null)
 			return;

@@ -6,6 +6,8 @@ public class TG_TestConnection : MonoBehaviour {
 
 	public static TG_TestConnection instance;
 
+	public string testUrl = "http://google.com";
+
 	private void Awake() {
 
 		if (instance != null) {
@@ -17,7 +19,7 @@ public class TG_TestConnection : MonoBehaviour {
 
 	public bool IsConnectedToInternet()
 	{
-		return CheckConnection ("http://google.com");
+		return CheckConnection (testUrl);
 	}
 
 	public bool CheckConnection(string URL)

@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine: WWW and WWWForm over real HTTP (System.Net.Http.HttpClient). The request
+// is made synchronously when the WWW is constructed, so a coroutine yielding it goes on (next frame) with
+// the answer in hand and runs are repeatable. A form is POSTed as application/x-www-form-urlencoded.
+using System.Collections.Generic;
+using System.Net.Http;
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    public class WWW : CustomYieldInstruction, System.IDisposable
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(10) };
+
+        public string url { get; }
+        public byte[] bytes { get; } = new byte[0];
+        public string error { get; }
+        public string text => System.Text.Encoding.UTF8.GetString(bytes);
+        public bool isDone => true;
+        public float progress => 1f;
+        public override bool keepWaiting => false;
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+
+        public WWW(string url) : this(url, (WWWForm)null) { }
+        public WWW(string url, WWWForm form)
+        {
+            this.url = url;
+            try
+            {
+                var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
+                if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
+                using (HttpResponseMessage response = client.Send(request))
+                using (var buffer = new System.IO.MemoryStream())
+                {
+                    response.Content.ReadAsStream().CopyTo(buffer);
+                    bytes = buffer.ToArray();
+                    if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+            }
+            catch (System.Exception ex) { error = ex.InnerException?.Message ?? ex.Message; }
+        }
+
+        public void Dispose() { }
+    }
+}
