@@ -28,7 +28,7 @@ namespace UnityEngine
         internal static readonly List<(Object obj, double at)> destroyTimers = new List<(Object, double)>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<(Animator anim, string method)> animEvents = new List<(Animator, string)>();
+        internal static readonly List<(Animator anim, string method, double at)> animEvents = new List<(Animator, string, double)>();
         static readonly List<string> sceneNames = new List<string>();
         static readonly Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
         static readonly Dictionary<(System.Type, string, int), MethodInfo> methods = new Dictionary<(System.Type, string, int), MethodInfo>();
@@ -78,8 +78,8 @@ namespace UnityEngine
             RunCoroutines(false);
             Broadcast("LateUpdate", null, true);
             TweenStep?.Invoke(deltaTime, unscaledDeltaTime);
-            var events = animEvents.ToArray();
-            animEvents.Clear();
+            var events = animEvents.FindAll(e => e.at <= time);
+            animEvents.RemoveAll(e => e.at <= time);
             foreach (var e in events) if (e.anim && e.anim.go.Live) SendMessage(e.anim.go, e.method);
             RunCoroutines(true);
             Broadcast("OnGUI", null, true);

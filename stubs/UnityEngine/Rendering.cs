@@ -122,12 +122,14 @@ namespace UnityEngine
     {
         [System.NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         List<string> eventParameters = new List<string>(), eventMethods = new List<string>();
+        List<float> eventTimes = new List<float>();
 
-        public void AddEvent(string parameter, string methodName) { eventParameters.Add(parameter); eventMethods.Add(methodName); }
+        // host: an event of the clip that the parameter starts, sent `time` seconds (game time) after it
+        public void AddEvent(string parameter, string methodName, float time = 0f) { eventParameters.Add(parameter); eventMethods.Add(methodName); eventTimes.Add(time); }
         void Fire(string parameter)
         {
             for (int i = 0; i < eventParameters.Count; i++)
-                if (eventParameters[i] == parameter) Engine.animEvents.Add((this, eventMethods[i]));
+                if (eventParameters[i] == parameter) Engine.animEvents.Add((this, eventMethods[i], Engine.time + eventTimes[i]));
         }
         public void SetTrigger(string name) { parameters[name] = true; Fire(name); }
         public void SetBool(string name, bool value) { bool was = GetBool(name); parameters[name] = value; if (value && !was) Fire(name); }
