@@ -28,6 +28,12 @@ public class TG_Barrel : MonoBehaviour
 		animator.SetBool ("roll", false);
 	}
 
+	//	out of the pool it still has the local position it was pooled with: its pusher places it from zero
+	void OnEnable ()
+	{
+		transform.localPosition = Vector3.zero;
+	}
+
 	public void StartRolling ()
 	{
 		startRolling = true;

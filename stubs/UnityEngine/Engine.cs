@@ -102,7 +102,7 @@ namespace UnityEngine
             }
             objects.Clear(); active.Clear(); pendingStart.Clear(); destroyQueue.Clear(); destroyTimers.Clear();
             invokes.Clear(); coroutines.Clear(); animEvents.Clear(); scenes.Clear(); sceneNames.Clear();
-            pendingScene = null; sceneName = ""; sceneIndex = -1; frameCount = 0;
+            pendingScene = null; sceneName = ""; sceneIndex = -1; frameCount = 0; executionOrder.Clear();
             time = unscaledTime = 0; timeScale = 1f; deltaTime = unscaledDeltaTime = 0f;
             QuitRequested = false;
             Input.Clear();
@@ -193,6 +193,7 @@ namespace UnityEngine
         static void LoadPending()
         {
             string name = pendingScene;
+            bool first = sceneName == "";    // the scene the player starts with gets no OnLevelWasLoaded
             pendingScene = null;
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && g.tr.par == null && !g.prefab && !g.persistent) DestroyNow(g);
@@ -201,7 +202,7 @@ namespace UnityEngine
             sceneIndex = sceneNames.IndexOf(name);
             if (scenes.TryGetValue(name, out System.Action build)) build();
             else Debug.Log("Scene '" + name + "' is not registered: loaded empty.");
-            Broadcast("OnLevelWasLoaded", new object[] { sceneIndex }, false);
+            if (!first) Broadcast("OnLevelWasLoaded", new object[] { sceneIndex }, false);
         }
 
         internal static int SceneIndexOf(string name) => sceneNames.IndexOf(name);
@@ -234,9 +235,16 @@ namespace UnityEngine
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
 
+        // host: the project's script execution order (lower first, default 0; same order: as enabled)
+        static readonly Dictionary<System.Type, int> executionOrder = new Dictionary<System.Type, int>();
+        public static void SetExecutionOrder(System.Type type, int order) => executionOrder[type] = order;
+
         static void Broadcast(string name, object[] args, bool startedOnly)
         {
-            foreach (MonoBehaviour mb in active.ToArray())
+            IEnumerable<MonoBehaviour> list = active.ToArray();
+            if (executionOrder.Count > 0)
+                list = System.Linq.Enumerable.OrderBy(list, mb => executionOrder.TryGetValue(mb.GetType(), out int o) ? o : 0);
+            foreach (MonoBehaviour mb in list)
                 if (mb.on && (mb.started || !startedOnly) && !mb.doomed && mb.go.Live) Send(mb, name, args);
         }
 
