@@ -96,7 +96,8 @@ public class TG_ChallengesScreen : MonoBehaviour
 		}
 
 		busy = false;
-		TG_SaveLoad.Save ();
+		//	after the caller is done: a skip sets its timer once this returns
+		DOVirtual.DelayedCall (0f, TG_SaveLoad.Save, true);
 	}
 
 	void Next ()
