@@ -204,6 +204,9 @@ public static class Host
 			foreach (Text t in s.GetComponentsInChildren<Text> ())
 				if (t.enabled && !string.IsNullOrWhiteSpace (t.text) && t.transform.lossyScale.x != 0f && Owner (t.transform) == s)
 					texts.Add ("\"" + t.text.Replace ("\n", " ") + "\"");
+			foreach (Image i in s.GetComponentsInChildren<Image> ())
+				if (i.enabled && i.sprite != null && i.sprite.texture != null && i.sprite.name != i.sprite.texture.name && i.transform.lossyScale.x != 0f && Owner (i.transform) == s)
+					texts.Add ("<" + i.sprite.name + ">");
 			if (texts.Count > 0)
 				sb.Append ("  ").Append (s.name).Append (": ").AppendLine (string.Join (" ", texts));
 		}

@@ -126,8 +126,8 @@ public static partial class Scenes
 		for (int i = 0; i < languageIds.Length; i++)
 			mm.flagSprites [i] = Spr ();
 		Set (mm, "localizeTitle", true);
-		foreach (string f in titleFields)
-			Set (mm, f, new TG_MainMenuBar.TitleSprites { titleSprite = Spr (12f, 4f), title2Sprite = Spr (8f, 2f), useTitle2 = true });
+		for (int i = 0; i < titleFields.Length; i++)
+			Set (mm, titleFields [i], new TG_MainMenuBar.TitleSprites { titleSprite = Art ("Title_" + languageIds [i], 12f, 4f), title2Sprite = Art ("Title2_" + languageIds [i], 8f, 2f), useTitle2 = true });
 
 		Text version = Txt (t, "VersionNumber", "");
 		Set (version.gameObject.AddComponent<TG_VersionNumber> (), "versionText", version);
