@@ -237,7 +237,41 @@ public static class Host
 		sb.Append (" timeScale=").Append (F (Time.timeScale));
 		if (sm != null)
 			sb.Append (" music=").Append (sm.musicSource.isPlaying && sm.musicSource.clip != null ? sm.musicSource.clip.name : "off");
+		if (sv != null && sv.GroundParent != null)
+			sb.AppendLine ().Append (World (sv));
 		return sb.ToString ();
+	}
+
+	//	the run's world: the difficulty, and each row's pieces with how far (in screens) its last one reaches
+	static string World (TG_StaticVars sv)
+	{
+		var sb = new StringBuilder ("world: difficulty=").Append (sv.difficulty);
+		void Row (string label, GameObject g)
+		{
+			Transform t = g.transform;
+			sb.Append (' ').Append (label).Append ('=').Append (t.childCount);
+			if (t.childCount > 0)
+				sb.Append (" to ").Append (Camera.main.WorldToViewportPoint (Last (t)).x.ToString ("0.0", CultureInfo.InvariantCulture));
+		}
+		Row ("roofs", sv.GroundParent);
+		Row ("bg0", sv.Background0Parent);
+		Row ("bg1", sv.Background1Parent);
+		Row ("bg2", sv.Background2Parent);
+		Row ("clouds", sv.CloudParent);
+		Row ("fg", sv.ForegroundParent.GetComponentInChildren<TG_CreateForeground> (true).gameObject);
+		int birds = sv.ObjectParent.GetComponentsInChildren<TG_Bird> (true).Length;
+		int pooled = TG_ObjectPooler.instance.poolerParent.GetComponentsInChildren<TG_Bird> (true).Length;
+		return sb.Append (" birds=").Append (birds).Append (" (pooled ").Append (pooled).Append (')').ToString ();
+	}
+
+	//	the right end of a row's rightmost piece
+	static Vector3 Last (Transform row)
+	{
+		Vector3 end = new Vector3 (float.MinValue, 0f, 0f);
+		foreach (Renderer r in row.GetComponentsInChildren<Renderer> (true))
+			if (r.bounds.max.x > end.x)
+				end = r.bounds.max;
+		return end;
 	}
 
 	//	the screen a UI object belongs to: its nearest registered screen up the hierarchy

@@ -240,6 +240,12 @@ public class TG_PlayerManager : MonoBehaviour
 		TG_AdsManager.instance.deadDelayCounter++;
 		TG_AdsManager.instance.ShowAds ();
 		TG_MobileManager.instance.SubmitScore ((int)st.distanceCurrent);
+		//	once the result screen's distance count-up (1 s) has set a new best
+		Invoke ("Save", 1.5f);
+	}
+
+	void Save ()
+	{
 		TG_SaveLoad.Save ();
 	}
 
