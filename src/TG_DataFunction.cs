@@ -300,7 +300,7 @@ public class TG_DataFunction : MonoBehaviour
 		this.gameData.lastDate = System.DateTime.Now;
 		this.gameData.rateDone = TG_MobileManager.instance.rateDone;
 		this.gameData.rateCounter = TG_MobileManager.instance.rateCounter;
-		this.gameData.deviceID = TG_MobileManager.instance.deviceID;
+		this.gameData.deviceID = TG_MobileManager.instance.oldDeviceID;
 		
 		if (TG_FacebookController.instance != null)
 		{
@@ -441,9 +441,9 @@ public class TG_DataFunction : MonoBehaviour
 				Debug.Log ("returned data" + download.text);
 				Debug.Log ("Time Scale : " + Time.timeScale);
 
+				this.onlineDataLoaded = true;
 				if (download.text != "none")
 				{
-					this.onlineDataLoaded = true;
 					CompareSaveDatas (download.text);
 				}
 			}
@@ -474,7 +474,7 @@ public class TG_DataFunction : MonoBehaviour
 		}
 
 		string hostageId = saveNode ["hostageID"];
-		string[] hostageIdArray = hostageId.Split (new Char[] { ',' });
+		string[] hostageIdArray = hostageId.Split (new Char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		idsCount = 0;
 		idsLength = hostageIdArray.Length;
 		idsCount = 0;
@@ -488,7 +488,7 @@ public class TG_DataFunction : MonoBehaviour
 			}
 		}
 
-		TG_Statistic.instance.destinationCounter = idsLength;
+		TG_Statistic.instance.destinationCounter = Mathf.Max (TG_Statistic.instance.destinationCounter, idsLength);
 		TG_Statistic.instance.CalculateCurrentDestination ();
 
 		float distanceBest = saveNode ["bestDistance"].AsFloat;
