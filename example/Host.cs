@@ -55,6 +55,7 @@ public static class Host
 		PostBestDistance ("10002", 150);
 		PostBestDistance ("10003", 320);
 		UM_GameServiceManager.TestPlayer ("g-1001", "Rani", "g-1002");
+		Server.ForgetSave ("g-1001");	//	each Boot's default player starts without an online copy (configure may pick another player)
 		UM_GameServiceManager.SeedScore (Leaderboard, "g-1002", "Ana", 150);
 		UM_GameServiceManager.SeedScore (Leaderboard, "g-1003", "Chandra", 880);
 		UM_GameServiceManager.SeedScore (Leaderboard, "g-1004", "Dewi", 420);

@@ -1,5 +1,6 @@
 // Stand-in for the game's PHP server (basePhpUrl): the addresses the game posts to, answered from
 // what it was given at start and what was posted since, kept in memory, on an HttpListener at 127.0.0.1.
+// Each request is logged with its fields and the answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,6 +60,7 @@ namespace GameServer
 		public Dictionary<string, string> DeviceOf(string deviceID) { lock (gate) return devices.TryGetValue(deviceID, out var d) ? new Dictionary<string, string>(d) : null; }
 		public string[] DeviceIDs { get { lock (gate) return devices.Keys.ToArray(); } }
 		public long? BestDistanceOf(string fbID) { lock (gate) return bestDistances.TryGetValue(fbID, out long d) ? d : (long?)null; }
+		public void ForgetSave(string gamecenterID) { lock (gate) saves.Remove(gamecenterID); } // host: a player without an online copy
 
 		void Serve()
 		{
@@ -66,10 +68,13 @@ namespace GameServer
 			{
 				HttpListenerContext c;
 				try { c = listener.GetContext(); } catch (Exception) { return; }
-				string answer; int status = 200;
-				try { lock (gate) answer = Answer(c.Request.Url.AbsolutePath.Trim('/'), Fields(c.Request)); }
+				string page = c.Request.Url.AbsolutePath.Trim('/'), answer; int status = 200;
+				var f = new Dictionary<string, string>();
+				try { f = Fields(c.Request); lock (gate) answer = Answer(page, f); }
 				catch (Exception ex) { status = 500; answer = ex.Message; }
 				if (answer == null) { status = 404; answer = "not found"; }
+				// the caller waits for the answer, so its log line comes in order
+				UnityEngine.Debug.Log("GameServer: " + page + " " + string.Join("&", f.Select(p => p.Key + "=" + p.Value)) + " -> " + answer);
 				byte[] body = Encoding.UTF8.GetBytes(answer);
 				try
 				{
