@@ -488,7 +488,7 @@ public class TG_DataFunction : MonoBehaviour
 			}
 		}
 
-		TG_Statistic.instance.destinationCounter = Mathf.Max (TG_Statistic.instance.destinationCounter, idsLength);
+		TG_Statistic.instance.destinationCounter = idsLength;
 		TG_Statistic.instance.CalculateCurrentDestination ();
 
 		float distanceBest = saveNode ["bestDistance"].AsFloat;

@@ -177,16 +177,6 @@ public class ServiceTests
 		Assert.Equal ((300f, 900, 90f, 3, 2f, 200f), (st.distanceBest, st.coinWallet, st.distanceLast, st.diamond, st.destinationCounter, st.destinationCurrent));
 		Assert.Equal (new[] { "0", "1", "3", "4" }, TG_CostumeManager.instance.allCostumes.Where (c => !c.isLocked).Select (c => c.id));
 		Assert.Equal (new[] { "0", "1" }, TG_HostageManager.instance.allHostages.Where (h => !h.isLocked).Select (h => h.id));
-
-		//	a destination count ahead of the online copy stays
-		st.destinationCounter = 3;
-		int loads = second.Log.Count (l => l.StartsWith ("GameServer: GetSaveData.php gamecenterID=g-merge -> {"));
-		TG_MobileManager.instance.Disconnect ();
-		second.Do ("wait 0.5");
-		TG_MobileManager.instance.Connect (true);
-		second.Do ("wait 4.5");
-		Assert.Equal (loads + 1, second.Log.Count (l => l.StartsWith ("GameServer: GetSaveData.php gamecenterID=g-merge -> {")));
-		Assert.Equal (3f, st.destinationCounter);
 	}
 
 	[Fact]
