@@ -87,7 +87,7 @@ public static partial class Scenes
 
 		bullet = Prefab ("Bullet", null, BulletLayer);
 		Sr (bullet, 0.5f, 0.2f);
-		Box (bullet, 0.5f, 0.2f, 8f);
+		Box (bullet, 0.5f, 1f, 8f);	//	taller than its sprite: from a barrel's top to a missile's underside
 		bullet.AddComponent<TG_Bullet> ().range = 15f;
 
 		BuildHazards ();
@@ -255,7 +255,8 @@ public static partial class Scenes
 		missile = Prefab ("Missile", "Missile", EnemyLayer);
 		Sr (missile, 1.5f, 0.5f);
 		Body (missile, false);
-		Box (missile, 1.5f, 0.5f, 1f);
+		//	the hero's pivot is its middle: the box hangs under the missile, at the height it aims at (1.3 over the hero)
+		Box (missile, 1.5f, 0.5f, 1f).center = new Vector3 (0f, -0.9f, 0f);
 		TG_Missile m = missile.AddComponent<TG_Missile> ();
 		m.speed = 20f;
 		m.fxHitPrefab = fxHit;
@@ -282,12 +283,12 @@ public static partial class Scenes
 		return g;
 	}
 
-	//	a building part: a stretched box on the Ground layer
+	//	a building part: a stretched box on the Ground layer, deep enough for a friend's sign (z 0.9) to find its roof
 	static GameObject Part (string name, float h)
 	{
 		GameObject g = Prefab (name, null, Ground);
-		g.AddComponent<MeshRenderer> ().size = new Vector3 (1f, h, 1f);
-		Box (g, 1f, h, 1f);
+		g.AddComponent<MeshRenderer> ().size = new Vector3 (1f, h, 2f);
+		Box (g, 1f, h, 2f);
 		return g;
 	}
 

@@ -196,6 +196,8 @@ public static partial class Scenes
 
 		foreach (string ride in new[] { "Bike", "Plane", "Horsey", "Ufo" })
 			Sr (Go (ride, h, 0f, -0.4f, 0f, false), 1.6f, 1f);
+		//	listed with the screens, so `show` and the log tell the speech balloon and the power-ups
+		screens.AddRange (new[] { balloon, drone, shoot, h.Find ("Bike").gameObject, h.Find ("Plane").gameObject, h.Find ("Horsey").gameObject, h.Find ("Ufo").gameObject });
 		return hero;
 	}
 }

@@ -1,8 +1,8 @@
 /*
  * A barrel (root of the barrel prefab) whose child body carries TG_BarrelRigidBody, the Rigidbody
  * and the "Barrel" collider. Once its pusher's animation event calls StartRolling it rolls at the
- * hero and hits like an obstacle. Reset makes a knocked barrel new again; it goes back to the pool
- * once its body leaves the screen.
+ * hero and hits like an obstacle. Reset makes a knocked barrel new again; the body pools it once
+ * it leaves the screen or its knock-out time is up.
  */
 using UnityEngine;
 
@@ -46,13 +46,6 @@ public class TG_Barrel : MonoBehaviour
 		{
 			Rigidbody rb = body.GetComponent<Rigidbody> ();
 			rb.velocity = new Vector3 (-rollSpeed, rb.velocity.y, 0f);
-		}
-
-		Vector3 viewportPos = Camera.main.WorldToViewportPoint (body.transform.position);
-		if (viewportPos.x < -0.2f || viewportPos.y < -0.2f)
-		{
-			Reset ();
-			TG_ObjectPooler.instance.SaveGameObject (gameObject);
 		}
 	}
 }

@@ -29,6 +29,12 @@ public class TG_BarrelRigidBody : MonoBehaviour {
         animator = GetComponent<Animator> ();
     }
 
+    void Update ()
+    {
+        CheckOutsideViewPort ();
+        CheckDying ();
+    }
+
     void CheckOutsideViewPort ()
     {
 

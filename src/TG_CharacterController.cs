@@ -127,8 +127,11 @@ public class TG_CharacterController : MonoBehaviour
 		rigidBody.useGravity = !flying;
 		if (flying)
 		{
-			//	cruise high over the roofs
+			//	cruise high over the roofs, but under the ceiling of an inside building ahead
 			float flyY = sv.worldMinYAccordingToPlayer + (sv.worldHeightAccordingToPlayer - sv.worldMinYAccordingToPlayer) * 0.65f;
+			foreach (TG_Building b in sv.GroundParent.GetComponentsInChildren<TG_Building> ())
+				if (b.insideBuilding && b.posStart.x - hSpeed < transform.position.x + 1f && b.posEnd.x > transform.position.x - 1f)
+					flyY = Mathf.Min (flyY, b.posEnd.y + sv.GroundParent.GetComponent<TG_BuildingCreator> ().insideHeight * 0.5f);
 			v.y = (flyY - transform.position.y) * 3f;
 		}
 		else if (horseyOn && grounded && v.y <= 0f)
@@ -228,9 +231,8 @@ public class TG_CharacterController : MonoBehaviour
 		TG_SoundManager sm = TG_SoundManager.instance;
 		if (c.CompareTag ("Enemy"))
 		{
-			//	a pooled foe keeps canHit off, so a living one is one that is not dead
 			TG_EnemyController e = c.GetComponentInParent<TG_EnemyController> ();
-			if (e == null || e.dead)
+			if (e == null || !e.canHit)
 				return false;
 			if (knock)
 			{
