@@ -237,6 +237,8 @@ public static class Host
 		sb.Append (" timeScale=").Append (F (Time.timeScale));
 		if (sm != null)
 			sb.Append (" music=").Append (sm.musicSource.isPlaying && sm.musicSource.clip != null ? sm.musicSource.clip.name : "off");
+		if (sv != null && !string.IsNullOrEmpty (sv.textCurrent))
+			sb.Append (" word=").Append (sv.textCurrent).Append (" lettersTaken=").Append (sv.textIndex);
 		return sb.ToString ();
 	}
 
