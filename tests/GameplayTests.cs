@@ -99,7 +99,7 @@ public class GameplayTests
 		}
 		Assert.Contains ("NewHeroJoins: \"A new hero joins the team!\" \"Welcome!\"", bar);
 		Assert.True (Time.timeScale < 0.01f);
-		Assert.Equal (1, PM.allPlayers.Count);
+		Assert.Single (PM.allPlayers);
 
 		play.Do ("click NewHeroButton\nwait 0.5");
 		Assert.Equal (2, PM.allPlayers.Count);
@@ -310,7 +310,7 @@ public class GameplayTests
 			float top = -100f, rise = 0f;
 			Drive (play, 0.7f, () => { top = Mathf.Max (top, Hero.transform.position.y); rise = Mathf.Max (rise, Hero.GetComponent<Rigidbody> ().velocity.y); return false; });
 			Assert.True (PM.powerUpOn);
-			Assert.True (SV.inGameMenuBar.sliderFuel.value < 0.5f && SV.inGameMenuBar.sliderFuelObject.activeSelf, "k" + k + " fuel " + SV.inGameMenuBar.sliderFuel.value + " " + Hero.dead + " " + Time.timeScale);
+			Assert.True (SV.inGameMenuBar.sliderFuel.value < 0.5f && SV.inGameMenuBar.sliderFuelObject.activeSelf, "power-up " + k);
 			if (rides [k] != null)
 				Assert.True (play.Logged ("[screen] " + rides [k] + " shown"));
 			if (k == 0 || k == 2)
@@ -360,7 +360,7 @@ public class GameplayTests
 		TG_MissileManager.instance.CreateMissile ();
 		TG_Missile missile = Object.FindObjectsOfType<TG_Missile> ().Single (m => m.gameObject.activeInHierarchy);
 		play.Do ("wait 1");
-		Assert.True (foe.dead && crate.dead && barrel.dead && !missile.canHit, $"{foe.dead} {crate.dead} {barrel.dead} {!missile.canHit} hero {Hero.dead}");
+		Assert.True (foe.dead && crate.dead && barrel.dead && !missile.canHit);
 		Assert.Equal (1, ST.enemyKilledCurrent);
 		Assert.False (Hero.dead || Hero.invincible);
 	}
@@ -412,7 +412,7 @@ public class GameplayTests
 		TG_MissileManager.instance.CreateMissile ();
 		TG_Missile missile = Object.FindObjectsOfType<TG_Missile> ().Single (m => m.gameObject.activeInHierarchy);
 		play.Do ("wait 1");
-		Assert.False (PM.powerUpOn || Hero.dead || missile.canHit, $"{PM.powerUpOn} {Hero.dead} {missile.canHit}");
+		Assert.False (PM.powerUpOn || Hero.dead || missile.canHit);
 	}
 
 	[Fact]
