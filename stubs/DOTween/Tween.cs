@@ -1,6 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): tweens, DOTween.To, DOVirtual.DelayedCall and the settings the game
 // chains. The engine's frame loop advances them once a frame through Engine.TweenStep (after LateUpdate),
-// on scaled time unless SetUpdate(true). A tween whose target object was destroyed stops.
+// on scaled time unless SetUpdate(true). A tween whose target object, or the object its callbacks belong to,
+// was destroyed stops (in Unity the callback fails on the destroyed object and DOTween kills the tween).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -134,12 +135,14 @@ namespace DG.Tweening
 		internal static Tweener Make(UnityEngine.Object target, float duration, Action startup, Action<float> apply) =>
 			Add(new Tweener { target = target, duration = duration, startup = startup, apply = apply });
 
+		static bool Gone(Delegate d) => d != null && d.Target is UnityEngine.Object o && o == null;
+
 		static void Step(float deltaTime, float unscaledDeltaTime)
 		{
 			foreach (Tween t in all.ToArray())
 			{
 				if (t.killed || t.paused || t.complete) continue;
-				if (!ReferenceEquals(t.target, null) && t.target == null) { t.killed = true; continue; }
+				if ((!ReferenceEquals(t.target, null) && t.target == null) || Gone(t.onUpdate) || Gone(t.onComplete)) { t.killed = true; continue; }
 				try { t.Step(t.independent ? unscaledDeltaTime : deltaTime); }
 				catch (Exception e) { t.killed = true; Debug.LogException(e); }
 			}
