@@ -2,8 +2,8 @@
  * Base behaviour for a ground foe: it holds still on its roof, is knocked flying when hit, and is
  * pooled again once it is off-screen or its knock-out time runs out. Update runs the off-screen
  * check, then the dying countdown, then pins velocity to zero while alive. GotHit also updates the
- * kill statistics and may nearly pause the game so a new hero can join. Reset re-shows the
- * blobProjector object that GotHit hides and makes the foe hittable again.
+ * kill statistics and may nearly pause the game so a new hero can join. Reset only re-shows the
+ * blobProjector object that GotHit hides.
  */
 using UnityEngine;
 
@@ -51,7 +51,6 @@ public class TG_EnemyController : MonoBehaviour {
     {
         if (blobProjector != null)
             blobProjector.SetActive (true);
-        canHit = true;
     }
 
     // Update is called once per frame

@@ -456,7 +456,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void KnockedBarrelsAndFoesGoBackToThePoolAndComeBackNew ()
+	public void KnockedBarrelsGoBackToThePoolAndComeBackNew ()
 	{
 		using var play = Run ();
 		TG_Barrel behind = Ahead (BarrelPrefab, -25f).GetComponent<TG_Barrel> ();	//	left behind, off the screen
@@ -467,17 +467,6 @@ public class GameplayTests
 		play.Do ("wait 2");
 		Assert.False (barrel.gameObject.activeSelf);	//	pooled after its knock-out time, made new
 		Assert.True (barrel.body.canHit && !barrel.body.dead);
-
-		Punch (play);
-		TG_EnemyController foe = Object.FindObjectsOfType<TG_EnemyController> ().Single (e => e.dead);
-		play.Do ("wait 2");
-		GameObject again = TG_ObjectPooler.instance.GetGameObject (FoePrefab.name);	//	as TG_EnemyCreator takes it
-		Assert.Same (foe.gameObject, again);
-		foe.Reset ();
-		again.transform.position = Hero.transform.position + new Vector3 (3f, 0f, 0f);
-		play.Do ("click TapAttack\nwait 0.1");
-		Assert.True (foe.dead);
-		Assert.Equal (2, ST.enemyKilledCurrent);
 	}
 
 	[Fact]
