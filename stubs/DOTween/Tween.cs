@@ -152,12 +152,6 @@ namespace DG.Tweening
 
 	public static class DOTween
 	{
-		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-		{
-			float s = 0f;
-			return Tweens.Make(null, duration, () => s = getter(), p => setter(s + (endValue - s) * p));
-		}
-
 		public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
 		{
 			int s = 0;

@@ -53,12 +53,9 @@ namespace GameServer
 			new Thread(Serve) { IsBackground = true, Name = "GameServer" }.Start();
 		}
 
-		public void Stop() { if (listener.IsListening) listener.Stop(); listener.Close(); }
-
 		// Read access for the host and tests (copies, taken under the lock).
 		public Dictionary<string, string> SaveOf(string gamecenterID) { lock (gate) return saves.TryGetValue(gamecenterID, out var s) ? new Dictionary<string, string>(s) : null; }
 		public Dictionary<string, string> DeviceOf(string deviceID) { lock (gate) return devices.TryGetValue(deviceID, out var d) ? new Dictionary<string, string>(d) : null; }
-		public string[] DeviceIDs { get { lock (gate) return devices.Keys.ToArray(); } }
 		public long? BestDistanceOf(string fbID) { lock (gate) return bestDistances.TryGetValue(fbID, out long d) ? d : (long?)null; }
 		public void ForgetSave(string gamecenterID) { lock (gate) saves.Remove(gamecenterID); } // host: a player without an online copy
 

@@ -41,16 +41,10 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.persistent = true;
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Clone(original, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -77,7 +71,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate: structure first (nothing wakes), then serialized fields, then placement and Awake.
-        static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        static Object Clone(Object original, Vector3? pos, Quaternion? rot)
         {
             if (!original) throw new System.ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -88,12 +82,7 @@ namespace UnityEngine
                 if (kv.Key is Component sc) CopyComponent(sc, (Component)kv.Value, map);
             copy.name = src.name + "(Clone)";
             Transform t = copy.transform, st = src.transform;
-            if (parent != null)
-            {
-                t.Link(parent);
-                if (worldStays) { t.position = st.position; t.rotation = st.rotation; }
-            }
-            else { t.localPosition = st.position; t.localRotation = st.rotation; t.localScale = st.lossyScale; }
+            t.localPosition = st.position; t.localRotation = st.rotation; t.localScale = st.lossyScale;
             if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
             Engine.Refresh(copy);
             return original is GameObject ? copy : map[original];
@@ -192,10 +181,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, true) { }
-        public GameObject(string name, params System.Type[] components) : this(name, System.Array.IndexOf(components, typeof(RectTransform)) >= 0, true)
-        {
-            foreach (System.Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool rect, bool active)
         {
             this.name = name;
@@ -210,7 +195,6 @@ namespace UnityEngine
         public Transform transform => tr;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => Live;
-        public bool CompareTag(string t) => tag == t;
 
         // Active through its parents, not being destroyed, and not part of a prefab.
         internal bool Live
@@ -337,7 +321,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(System.Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
@@ -364,32 +347,14 @@ namespace UnityEngine
         internal bool awoken, started, on, listed;
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Engine.time + System.Math.Max(0f, time) });
-        public void CancelInvoke() => Cancel(null);
-        public void CancelInvoke(string methodName) => Cancel(methodName);
-        void Cancel(string methodName)
-        {
-            foreach (Engine.Invocation i in Engine.invokes) if (i.owner == this && (methodName == null || i.method == methodName)) i.cancelled = true;
-            Engine.invokes.RemoveAll(i => i.cancelled);
-        }
-        public bool IsInvoking() => Engine.invokes.Exists(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = Engine.FindMethod(GetType(), methodName, 0);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true; }
     }
 
     [System.AttributeUsage(System.AttributeTargets.Field)] public sealed class SerializeField : System.Attribute { }
     [System.AttributeUsage(System.AttributeTargets.Field)] public sealed class HideInInspector : System.Attribute { }
-    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : System.Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [System.AttributeUsage(System.AttributeTargets.Field)] public sealed class RangeAttribute : System.Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [System.AttributeUsage(System.AttributeTargets.Field)] public class TooltipAttribute : System.Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : System.Attribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
-    [System.AttributeUsage(System.AttributeTargets.Field)] public class TextAreaAttribute : System.Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : System.Attribute { public HeaderAttribute(string header) { } }
+    [System.AttributeUsage(System.AttributeTargets.Field)] public sealed class RangeAttribute : System.Attribute { public RangeAttribute(float min, float max) { } }
+    [System.AttributeUsage(System.AttributeTargets.Field)] public class TooltipAttribute : System.Attribute { public TooltipAttribute(string tooltip) { } }
 }

@@ -47,12 +47,6 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Roots => objects.FindAll(g => !g.destroyed && g.tr.par == null && !g.prefab);
 
-        public static void Run(float seconds)
-        {
-            int n = (int)System.Math.Round(seconds * 60f);
-            for (int i = 0; i < n && !QuitRequested; i++) Frame();
-        }
-
         public static void SendApplicationPause(bool paused) => Broadcast("OnApplicationPause", new object[] { paused }, false);
         public static void SendApplicationFocus(bool focus) => Broadcast("OnApplicationFocus", new object[] { focus }, false);
 
@@ -205,9 +199,6 @@ namespace UnityEngine
             if (!first) Broadcast("OnLevelWasLoaded", new object[] { sceneIndex }, false);
         }
 
-        internal static int SceneIndexOf(string name) => sceneNames.IndexOf(name);
-        internal static string SceneName(int index) => index >= 0 && index < sceneNames.Count ? sceneNames[index] : "#" + index;
-
         // ---- messages
         internal static MethodInfo FindMethod(System.Type type, string name, int argc)
         {
@@ -346,12 +337,6 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly double until;
-        public WaitForSecondsRealtime(float time) { until = Engine.unscaledTime + time; }
-        public override bool keepWaiting => Engine.unscaledTime < until - 1e-6;
-    }
 
     public static class Time
     {
@@ -360,15 +345,12 @@ namespace UnityEngine
         public static float realtimeSinceStartup => (float)Engine.unscaledTime;
         public static float deltaTime => Engine.deltaTime;
         public static float unscaledDeltaTime => Engine.unscaledDeltaTime;
-        public static int frameCount => Engine.frameCount;
         public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = System.Math.Max(0f, value); }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began }
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -388,15 +370,13 @@ namespace UnityEngine
             up = down; down = queued; queued = new HashSet<KeyCode>();
             touches = new Touch[touchesQueued];
             for (int i = 0; i < touches.Length; i++)
-                touches[i] = new Touch { fingerId = i, phase = TouchPhase.Began, position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
+                touches[i] = new Touch { phase = TouchPhase.Began };
             touchesQueued = 0;
         }
         internal static void Clear() { queued.Clear(); down.Clear(); up.Clear(); touchesQueued = 0; touches = new Touch[0]; }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
     }
@@ -405,19 +385,18 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { } // the type of a TG_GameManager field; no value is used
 
     public static class Screen
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+        public static Resolution currentResolution => new Resolution { width = width, height = height };
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
     public static class Application
     {
@@ -427,7 +406,6 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() => Engine.QuitRequested = true;
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-        public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
     }
 
     public static class QualitySettings
@@ -438,11 +416,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.LogSink?.Invoke(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Log("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Log("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(System.Exception exception) => Log("Exception: " + exception);
     }
 
@@ -463,18 +438,17 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(Engine.SceneName(sceneBuildIndex));
-        public static Scene GetActiveScene() => new Scene { name = Engine.sceneName, buildIndex = Engine.sceneIndex };
+        public static Scene GetActiveScene() => new Scene { name = Engine.sceneName };
     }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum TimeScope { Today, Week, AllTime }
+    // A namespace needs a type to exist in the assembly: TimeScope holds the one TG_GoogleAnalyticManager imports.
+    public enum TimeScope { }
 }

@@ -13,23 +13,17 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
-    public class WWW : CustomYieldInstruction, System.IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(10) };
 
-        public string url { get; }
         public byte[] bytes { get; } = new byte[0];
         public string error { get; }
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
-        public bool isDone => true;
-        public float progress => 1f;
         public override bool keepWaiting => false;
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 
-        public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             try
             {
                 var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
@@ -44,7 +38,5 @@ namespace UnityEngine
             }
             catch (System.Exception ex) { error = ex.InnerException?.Message ?? ex.Message; }
         }
-
-        public void Dispose() { }
     }
 }

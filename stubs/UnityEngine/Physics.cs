@@ -6,20 +6,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
     [System.Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
+        FreezeRotation = 112
     }
 
     [System.Serializable]
     public struct LayerMask
     {
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
     }
@@ -27,28 +26,18 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public struct ContactPoint
     {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
         public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
     }
 
@@ -60,12 +49,7 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
-        public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += Change(force, mode); }
-        public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
         public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += Change(torque, mode); }
         Vector3 Change(Vector3 f, ForceMode mode) =>
             mode == ForceMode.Force ? f / mass * Time.deltaTime : mode == ForceMode.Acceleration ? f * Time.deltaTime : mode == ForceMode.Impulse ? f / mass : f;
@@ -99,7 +83,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         internal static readonly List<Collider> colliders = new List<Collider>();
@@ -107,7 +90,6 @@ namespace UnityEngine
         static List<(Collider a, Collider b)> touching = new List<(Collider, Collider)>();
         const float Eps = 1e-4f;
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { ignored[layer1, layer2] = ignore; ignored[layer2, layer1] = ignore; }
 
         internal static void Clear()
@@ -211,13 +193,8 @@ namespace UnityEngine
 
         static void Collide(Collider a, Collider b)
         {
-            Bounds ba = a.bounds, bb = b.bounds;
-            Vector3 lo = new Vector3(System.Math.Max(ba.min.x, bb.min.x), System.Math.Max(ba.min.y, bb.min.y), System.Math.Max(ba.min.z, bb.min.z));
-            Vector3 hi = new Vector3(System.Math.Min(ba.max.x, bb.max.x), System.Math.Min(ba.max.y, bb.max.y), System.Math.Min(ba.max.z, bb.max.z));
-            Vector3 point = (lo + hi) * 0.5f, normal = (ba.center - bb.center).normalized;
-            Vector3 va = a.attachedRigidbody?.velocity ?? Vector3.zero, vb = b.attachedRigidbody?.velocity ?? Vector3.zero;
-            Send(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = -normal, thisCollider = a, otherCollider = b } } });
-            Send(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = b, otherCollider = a } } });
+            Send(a, "OnCollisionEnter", new Collision { collider = b, contacts = new[] { new ContactPoint { otherCollider = b } } });
+            Send(b, "OnCollisionEnter", new Collision { collider = a, contacts = new[] { new ContactPoint { otherCollider = a } } });
         }
 
         // The message goes to the collider's GameObject and, if different, its rigidbody's.
@@ -230,11 +207,6 @@ namespace UnityEngine
         }
 
         // ---- queries (solid box colliders for rays and lines; OverlapBox includes triggers)
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out _, Mathf.Infinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(origin, direction, out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
@@ -246,7 +218,6 @@ namespace UnityEngine
                 if (c.isTrigger || !Live(c) || (layerMask & (1 << c.go.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 float tmin = 0f, tmax = best;
-                int axis = -1;
                 bool miss = false;
                 for (int i = 0; i < 3 && !miss; i++)
                 {
@@ -255,28 +226,22 @@ namespace UnityEngine
                     if (System.Math.Abs(v) < 1e-8f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / v, t2 = (hi - o) / v;
                     if (t1 > t2) (t1, t2) = (t2, t1);
-                    if (t1 > tmin) { tmin = t1; axis = i; }
+                    if (t1 > tmin) tmin = t1;
                     if (t2 < tmax) tmax = t2;
                     miss = tmin > tmax;
                 }
                 if (miss) continue;
-                Vector3 n = Vector3.zero;
-                if (axis == 0) n.x = -System.Math.Sign(d.x); else if (axis == 1) n.y = -System.Math.Sign(d.y); else if (axis == 2) n.z = -System.Math.Sign(d.z);
                 best = tmin;
                 found = true;
-                hitInfo = new RaycastHit { point = origin + d * tmin, normal = n, distance = tmin, collider = c };
+                hitInfo = new RaycastHit { point = origin + d * tmin, collider = c };
             }
             return found;
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => Linecast(start, end, out _, layerMask);
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Linecast(start, end, out hitInfo, DefaultRaycastLayers);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) =>
             Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
 
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents) => OverlapBox(center, halfExtents, Quaternion.identity, AllLayers);
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation) => OverlapBox(center, halfExtents, orientation, AllLayers);
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask)
         {
             var box = new Bounds(center, halfExtents * 2f);

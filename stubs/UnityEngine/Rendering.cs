@@ -11,7 +11,6 @@ namespace UnityEngine
         {
             get { foreach (Camera c in all) if (c.en && c.go.tag == "MainCamera" && c.go.Live) return c; return null; }
         }
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float aspect => (float)Screen.width / Screen.height;
 
@@ -46,8 +45,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
         public override Bounds bounds => Box(sprite == null ? Vector3.zero : (Vector3)(sprite.rect.size / sprite.pixelsPerUnit));
     }
 
@@ -69,7 +66,7 @@ namespace UnityEngine
             new Sprite { texture = texture, rect = rect, pivot = Vector2.Scale(pivot, rect.size), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {
@@ -83,7 +80,6 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
         public bool LoadImage(byte[] data)
         {
@@ -96,12 +92,9 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>(), offsets = new Dictionary<string, Vector2>();
         internal Material() { }
-        public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
-        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-        public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
+        public void SetTextureScale(string name, Vector2 value) { }
+        public void SetTextureOffset(string name, Vector2 value) { }
     }
 
     public class ParticleSystem : Component
@@ -116,7 +109,7 @@ namespace UnityEngine
     }
 
     // Records parameters. Animation events stand in for the clips: AddEvent(parameter, method) makes
-    // SetTrigger(parameter), SetBool(parameter, true) (from false) or Play(parameter) send the method to
+    // SetTrigger(parameter) or SetBool(parameter, true) (from false) send the method to
     // every MonoBehaviour on this GameObject that has it, at the end of that frame.
     public class Animator : Behaviour
     {
@@ -134,23 +127,15 @@ namespace UnityEngine
         public void SetTrigger(string name) { parameters[name] = true; Fire(name); }
         public void SetBool(string name, bool value) { bool was = GetBool(name); parameters[name] = value; if (value && !was) Fire(name); }
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
-        public void Play(string stateName) => Fire(stateName);
-        public void Play(string stateName, int layer) => Fire(stateName);
-        public void Play(string stateName, int layer, float normalizedTime) => Fire(stateName);
     }
 
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     // No sound: a source is playing from Play until Stop, or until its clip's length has passed (unless loop).
@@ -166,11 +151,7 @@ namespace UnityEngine
         public void Stop() => playing = false;
     }
 
-    public class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
-    }
+    public class Font : Object { }
 }
 
 namespace UnityEngine.Audio

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component
     {
         internal Vector3 lp;
@@ -30,7 +28,6 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -39,10 +36,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : rotation * translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 
         public Transform parent { get => par; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.par != null) t = t.par; return t; } }

@@ -26,7 +26,6 @@ namespace UnityEngine.UI
 
         Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public RectTransform rectTransform => (RectTransform)transform;
         internal override void Added() => go.EnsureRect();
 
         // Plain: moves color.a to alpha over duration (at once when duration <= 0).
@@ -59,9 +58,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        float fill = 1f;
         public Sprite sprite { get; set; }
-        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
     public class Selectable : MonoBehaviour
@@ -88,7 +85,6 @@ namespace UnityEngine.UI
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     [System.Serializable]
     internal class PersistentCall
@@ -104,18 +100,18 @@ namespace UnityEngine.Events
         List<PersistentCall> persistent = new List<PersistentCall>();
         [System.NonSerialized] internal List<System.Delegate> runtime = new List<System.Delegate>();
 
-        // Host: inspector wiring - the method is called on target with argument (or the event's own argument).
+        // Host: inspector wiring - the method is called on target with argument.
         public void AddPersistentListener(Object target, string methodName, object argument = null) =>
             persistent.Add(new PersistentCall { target = target, method = methodName, argument = argument });
         public void RemoveAllListeners() => runtime.Clear();
 
         // Persistent calls first, then runtime listeners, as Unity does; a throwing listener is logged.
-        internal void Raise(object[] args, System.Action<System.Delegate> callRuntime)
+        internal void Raise(System.Action<System.Delegate> callRuntime)
         {
             foreach (PersistentCall p in persistent.ToArray())
             {
                 if (!p.target) continue;
-                object arg = p.argument ?? (args != null ? args[0] : null);
+                object arg = p.argument;
                 MethodInfo m = (arg != null ? Engine.FindMethod(p.target.GetType(), p.method, 1) : null) ?? Engine.FindMethod(p.target.GetType(), p.method, 0);
                 if (m == null) { Debug.LogError("Missing method " + p.target.GetType().Name + "." + p.method); continue; }
                 Engine.Call(p.target, m, m.GetParameters().Length == 0 ? null : new[] { arg });
@@ -132,15 +128,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => runtime.Add(call);
-        public void RemoveListener(UnityAction call) => runtime.Remove(call);
-        public void Invoke() => Raise(null, d => ((UnityAction)d)());
-    }
-
-    [System.Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => runtime.Remove(call);
-        public void Invoke(T0 arg0) => Raise(new object[] { arg0 }, d => ((UnityAction<T0>)d)(arg0));
+        public void Invoke() => Raise(d => ((UnityAction)d)());
     }
 }
