@@ -88,6 +88,7 @@ public static partial class Scenes
 		bullet = Prefab ("Bullet", null, BulletLayer);
 		Sr (bullet, 0.5f, 0.2f);
 		Box (bullet, 0.5f, 1f, 8f);	//	taller than its sprite: from a barrel's top to a missile's underside
+		Body (bullet, false, true);	//	a moving collider: not a wall for what it knocks
 		bullet.AddComponent<TG_Bullet> ().range = 15f;
 
 		BuildHazards ();

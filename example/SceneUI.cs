@@ -138,9 +138,10 @@ public static partial class Scenes
 	{
 		GameObject g = Panel ("InGameMenuBar", c, true);
 		TG_InGameMenuBar bar = g.AddComponent<TG_InGameMenuBar> ();
+		//	the bar comes in at the first tap (TG_MainMenuBar.Hide plays "fadeIn"): until then it takes no click
 		GameObject image = bar.imageParent = Ui ("Bar", g.transform);
-		image.GetComponent<Image> ().color = new Color (1f, 1f, 1f, 0f);
-		Tw (image, "fadeIn", DOTweenAnimationType.Fade, 0.3f, 1f);
+		image.transform.localScale = Vector3.zero;
+		Tw (image, "fadeIn", DOTweenAnimationType.Scale, 0.3f, 1f, Vector3.one);
 		Transform t = image.transform;
 		bar.distanceValue = Txt (t, "DistanceValue", "0 m");
 		bar.coinIcon = Img (t, "CoinIcon").gameObject;
@@ -235,12 +236,13 @@ public static partial class Scenes
 		GameObject g = Panel ("ResultScreen", c);
 		TG_ResultScreen r = g.AddComponent<TG_ResultScreen> ();
 		TG_UIAnimations anim = Anim (g);
-		//	tweens2: the buttons part; its fade-out ends the screen (under 0.5 s, see TG_ChallengesScreen)
+		//	tweens2: the buttons part, brought in once the count-up ends (FadeIn2) and taking no click before;
+		//	its fade-out ends the screen (under 0.5 s, see TG_ChallengesScreen)
 		GameObject buttons = Ui ("ResultButtons", g.transform);
-		buttons.GetComponent<Image> ().color = new Color (1f, 1f, 1f, 0f);
+		buttons.transform.localScale = Vector3.zero;
 		anim.tweens2 = new List<DOTweenAnimation> {
-			Tw (buttons, "fadeIn", DOTweenAnimationType.Fade, 0.3f, 1f),
-			Tw (buttons, "fadeOut", DOTweenAnimationType.Fade, 0.3f, 0f, default (Vector3), anim, "DisableGameObject")
+			Tw (buttons, "fadeIn", DOTweenAnimationType.Scale, 0.3f, 1f, Vector3.one),
+			Tw (buttons, "fadeOut", DOTweenAnimationType.Scale, 0.3f, 1f, Vector3.zero, anim, "DisableGameObject")
 		};
 		Transform t = g.transform, b = buttons.transform;
 		r.titleText = Txt (t, "Title", "");
