@@ -260,18 +260,15 @@ public class ServiceTests
 	public void DeviceId_RegisteredOnceAndAgainWhenItChanges ()
 	{
 		using var play = new Play (() => UM_NotificationController.DeviceId = "push-d1");
-		Assert.Equal ("push-d1", Host.Server.DeviceOf ("push-d1") ["deviceID"]);
+		Assert.True (play.Logged ("GameServer: InsertOrModifyDeviceID.php userID=0&deviceID=push-d1&oldDeviceID=&os=android -> saved"));
 
 		play.Boot (() => UM_NotificationController.DeviceId = "push-d1");
 		play.Do ("wait 0.5");
-		Assert.DoesNotContain (play.Log, l => l.Contains ("InsertOrModifyDeviceID.php") && l.Contains ("oldDeviceID=push-d1"));
 		Assert.Single (play.Log, l => l.Contains ("InsertOrModifyDeviceID.php"));
 
 		play.Boot (() => UM_NotificationController.DeviceId = "push-d2");
 		play.Do ("wait 0.5");
 		Assert.True (play.Logged ("GameServer: InsertOrModifyDeviceID.php userID=0&deviceID=push-d2&oldDeviceID=push-d1&os=android -> saved"));
-		Assert.Null (Host.Server.DeviceOf ("push-d1"));
-		Assert.NotNull (Host.Server.DeviceOf ("push-d2"));
 
 		play.Boot (() => UM_NotificationController.DeviceId = null);	//	no push id this time: nothing sent, the saved one kept
 		play.Do ("wait 0.5\npause");

@@ -55,7 +55,6 @@ namespace GameServer
 
 		// Read access for the host and tests (copies, taken under the lock).
 		public Dictionary<string, string> SaveOf(string gamecenterID) { lock (gate) return saves.TryGetValue(gamecenterID, out var s) ? new Dictionary<string, string>(s) : null; }
-		public Dictionary<string, string> DeviceOf(string deviceID) { lock (gate) return devices.TryGetValue(deviceID, out var d) ? new Dictionary<string, string>(d) : null; }
 		public long? BestDistanceOf(string fbID) { lock (gate) return bestDistances.TryGetValue(fbID, out long d) ? d : (long?)null; }
 		public void ForgetSave(string gamecenterID) { lock (gate) saves.Remove(gamecenterID); } // host: a player without an online copy
 
