@@ -30,9 +30,6 @@ public class TG_GatchaScreen : MonoBehaviour
 
 	public void Show ()
 	{
-		if (TG_Statistic.instance.coinWallet < price)
-			return;
-
 		costume = PickLockedCostume ();
 		if (costume != null)
 		{

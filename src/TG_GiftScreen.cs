@@ -24,9 +24,6 @@ public class TG_GiftScreen : MonoBehaviour
 
 	public void Show ()
 	{
-		if (TG_DataFunction.instance.gameData.giftTime > 0f)
-			return;
-
 		TG_DataFunction.instance.gameData.giftTime = giftHours * 3600f;
 
 		GetComponent<TG_UIAnimations> ().FadeIn ();

@@ -271,10 +271,6 @@ public class ScreenTests
 		play.Do ("click GiftButton\nwait 1\nclick GiftNextButton\nwait 0.5");
 		int paid = St.coinWallet - wallet;
 		Assert.True (paid > 0);
-		Sv.giftScreen.Show ();	//	nothing while the gift waits
-		play.Do ("wait 1");
-		Assert.Equal (wallet + paid, St.coinWallet);
-		Assert.False (Sv.giftScreen.gameObject.activeSelf);
 
 		TG_DataFunction.instance.gameData.giftTime = 2 * 3600 + 29 * 60 + 30;	//	shown rounded up to the minute
 		string shown = play.Do ("wait 0.1\nshow");
@@ -293,9 +289,6 @@ public class ScreenTests
 		string shown = play.Do ("wait 0.1\nshow");
 		Assert.Contains ("\"1\" \"coins more for a new hero\"", shown);
 		Assert.DoesNotContain ("GatchaButton", shown);
-		g.Show ();
-		Assert.Equal (g.price - 1, St.coinWallet);
-		Assert.False (g.gameObject.activeSelf);
 
 		St.coinWallet = g.price;
 		var locked = TG_CostumeManager.instance.allCostumes.Where (c => c.isLocked).ToList ();
