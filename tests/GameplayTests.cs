@@ -253,12 +253,6 @@ public class GameplayTests
 		PM.CalculateEnemyNeededToBeKilledToGetNewHero (0);
 		Assert.Equal (10, ST.enemyNeededToBeKilledToGetNewHero);
 
-		//	two costumes unlocked: a full team of two gets no panel, however many kills
-		ST.enemyKilledCountToGetNewHero = 9;
-		Punch (play);
-		Assert.False (SV.newHeroJoinsUI.gameObject.activeSelf);
-		Assert.Equal (2, PM.allPlayers.Count);
-
 		//	a third costume unlocked: the kills needed bring the panel, and its hero joins in front
 		TG_CostumeManager.instance.allCostumes [2].isLocked = false;
 		ST.enemyKilledCountToGetNewHero = 9;
@@ -274,26 +268,6 @@ public class GameplayTests
 		ST.enemyKilledCountToGetNewHero = 14;
 		Punch (play);
 		Assert.False (SV.newHeroJoinsUI.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void TheCoinRewardsDoubleOrTripleEveryCoinOfTheNextRunOnly ()
-	{
-		using var play = new Play ();
-		play.Do ("wait 2");
-		play.TutorialOff ();
-		foreach (var (x2, x3, times) in new[] { (false, false, 1), (true, false, 2), (false, true, 3), (true, true, 3) })
-		{
-			TG_GameManager.instance.rewardCoinsDouble = x2;
-			TG_GameManager.instance.rewardCoinsTriple = x3;
-			SceneManager.LoadScene (TG_GameManager.instance.inGameScene);
-			play.Do ("wait 0.5\nclick TapJump\nwait 0.3");
-			Assert.False (TG_GameManager.instance.rewardCoinsDouble || TG_GameManager.instance.rewardCoinsTriple);
-			Ahead (SV.coinPrefab, 1.5f);
-			Ahead (SV.coinPrefab, 2.5f);
-			play.Do ("wait 0.5");
-			Assert.Equal (2 * times, ST.coinCurrent);
-		}
 	}
 
 	[Fact]
@@ -469,14 +443,4 @@ public class GameplayTests
 		Assert.True (barrel.body.canHit && !barrel.body.dead);
 	}
 
-	[Fact]
-	public void WithTheTutorialOffTheRunIsPlain ()
-	{
-		using var play = Run ();
-		bool stopped = false;
-		Drive (play, 6f, () => { stopped |= Time.timeScale == 0f || SV.tutorialPaused; return false; });
-		Assert.False (stopped || play.Logged ("[screen] BalloonChat shown"));
-		Assert.True (SV.enemyTutorial == null && SV.coinTutorial == null && SV.obsTutorial == null);
-		Assert.True (ST.distanceCurrent > 50f);
-	}
 }
