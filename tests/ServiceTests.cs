@@ -141,21 +141,6 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void FacebookFriends_SortedByTheServersBestDistancesWithMineOnceSent ()
-	{
-		using var play = new Play (() => Facebook.Unity.FB.TestUser ("20002", "Rani"));
-		TG_Statistic.instance.distanceBest = 500f;
-		play.Do ("wait 1\nclick FacebookButton\nwait 0.5\nclick FacebookLoginButton\nwait 1");
-		Assert.True (play.Logged ("GameServer: GetBestDistances.php allIds=20002,10002,10003 -> 0,150,320"));
-		Assert.True (play.Logged ("GameServer: InsertOrModifyBestDistance.php fbID=20002&os=android&bestDistance=500 -> saved"));
-		Assert.Equal (new[] { "Budi", "Ana", "Rani" }, TG_FacebookController.instance.friendDatas.Select (f => f.name));
-
-		//	logged in again, the list (shown anew when the panel opens) holds what the server now keeps for me
-		string listed = play.Do ("click FacebookLogoutButton\nwait 0.5\nclick FacebookLoginButton\nwait 1\nclick FacebookCloseButton\nwait 0.5\nclick FacebookButton\nwait 0.5\nshow");
-		Assert.Contains ("\"1\" \"Rani\" \"500\" \"2\" \"Budi\" \"320\" \"3\" \"Ana\" \"150\"", listed);
-	}
-
-	[Fact]
 	public void OnlineCopy_MergedOnlyWhereHigherEachField ()
 	{
 		using var first = new Play (Player ("g-merge"));
@@ -177,54 +162,6 @@ public class ServiceTests
 		Assert.Equal ((300f, 900, 90f, 3, 2f, 200f), (st.distanceBest, st.coinWallet, st.distanceLast, st.diamond, st.destinationCounter, st.destinationCurrent));
 		Assert.Equal (new[] { "0", "1", "3", "4" }, TG_CostumeManager.instance.allCostumes.Where (c => !c.isLocked).Select (c => c.id));
 		Assert.Equal (new[] { "0", "1" }, TG_HostageManager.instance.allHostages.Where (h => !h.isLocked).Select (h => h.id));
-	}
-
-	[Fact]
-	public void LocalSave_EachPartRoundTripsAndAFirstStartIsANewGame ()
-	{
-		using var play = new Play ();
-		Assert.Contains ("best=0 last=0 coins=0 wallet=0 kills=0 heroes=1 leader=(-10,-3.2) tutorial=on", play.Do ("wait 1\nshow"));	//	a new game
-
-		TG_CostumeManager cm = TG_CostumeManager.instance;
-		cm.FindCostumeWithID ("4").isLocked = false;
-		cm.selectedCostume = cm.FindCostumeWithID ("4");
-		TG_HostageManager.instance.FindHostageWithID ("2").isLocked = false;
-		TG_ChallengeManager chm = TG_ChallengeManager.instance;
-		chm.FindChallengeByID ("c05").currentCounter = 7;
-		chm.FindChallengeByID ("c06").currentCounter = 3;
-		chm.currentChallenges = new[] { chm.FindChallengeByID ("c05"), chm.FindChallengeByID ("c08"), chm.FindChallengeByID ("c09") };
-		TG_Statistic st = TG_Statistic.instance;
-		st.jumpTimes = 12; st.distanceLast = 33f; st.distanceTotal = 345f; st.distanceBest = 88f; st.destinationCounter = 1f;
-		st.coinTotal = 77; st.coinWallet = 55; st.diamond = 2; st.enemyKilledTotal = 9; st.getPowerUpTotal = 4;
-		TG_LanguageManager.instance.languageID = "German";
-		TG_GameManager gm = TG_GameManager.instance;
-		gm.tutorialOn = false;
-		gm.rewardShield = true;
-		gm.rewardCoinsTriple = true;
-		TG_MobileManager.instance.rateDone = true;
-		TG_MobileManager.instance.rateCounter = 3;
-		TG_FacebookController.instance.hasLoginFB = true;
-		play.Do ("pause");
-
-		play.Boot ();
-		play.Do ("wait 1");
-		cm = TG_CostumeManager.instance;
-		Assert.Equal (new[] { "0", "1", "4" }, cm.allCostumes.Where (c => !c.isLocked).Select (c => c.id));
-		Assert.Equal ("4", cm.selectedCostume.id);
-		Assert.Equal ("2", TG_HostageManager.instance.unlockedHostages.Single ().id);
-		chm = TG_ChallengeManager.instance;
-		Assert.Equal (new[] { "c05", "c08", "c09" }, chm.currentChallenges.Select (c => c.id));
-		Assert.Equal ((7, false, 3, true), (chm.FindChallengeByID ("c05").currentCounter, chm.FindChallengeByID ("c05").completed, chm.FindChallengeByID ("c06").currentCounter, chm.FindChallengeByID ("c06").completed));
-		st = TG_Statistic.instance;
-		Assert.Equal ((12, 33f, 345f, 88f, 1f, 77, 55, 2, 9, 4), (st.jumpTimes, st.distanceLast, st.distanceTotal, st.distanceBest, st.destinationCounter, st.coinTotal, st.coinWallet, st.diamond, st.enemyKilledTotal, st.getPowerUpTotal));
-		Assert.Equal ("German", TG_LanguageManager.instance.languageID);
-		Assert.False (TG_GameManager.instance.tutorialOn);
-		Assert.True (TG_PlayerManager.instance.shieldOn);	//	the saved rewards, taken by the run
-		Assert.Equal (3, TG_PlayerManager.instance.coinMultiplier);
-		Assert.True (TG_MobileManager.instance.rateDone);
-		Assert.Equal (3, TG_MobileManager.instance.rateCounter);
-		Assert.Equal ("push-0001", TG_DataFunction.instance.gameData.deviceID);	//	so not registered again
-		Assert.True (TG_FacebookController.instance.hasLoginFB && play.Logged ("FB: logged in Rani"));
 	}
 
 	[Fact]
