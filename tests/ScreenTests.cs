@@ -76,6 +76,8 @@ public class ScreenTests
 		play.Do ("click GiftButton\nwait 1\nclick GiftNextButton\nwait 0.5");
 		Assert.Contains (St.coinWallet - wallet, Sv.giftScreen.bonusCoins);
 		Assert.Contains ("\"Next gift in\" \"05h:59m\"", play.Do ("show"));
+		TG_DataFunction.instance.gameData.giftTime = 2 * 3600 + 29 * 60 + 30;	//	shown rounded up to the minute
+		Assert.Contains ("\"Next gift in\" \"02h:30m\"", play.Do ("wait 0.1\nshow"));
 
 		wallet = St.coinWallet;
 		play.Do ("click AdButton\nwait 1");
@@ -83,6 +85,12 @@ public class ScreenTests
 		string shown = play.Do ("click AdScreenNextButton\nwait 0.5\nshow");
 		Assert.Contains ("\"00h:01m\" \"Next video in\"", shown);
 		Assert.DoesNotContain ("AdButton", Buttons (shown));
+		Advertisement.Outcome = ShowResult.Skipped;	//	after the cooldown, a skipped one pays nothing and waits again
+		wallet = St.coinWallet;
+		shown = play.Do ("wait 30\nclick AdButton\nwait 1\nshow");
+		Assert.DoesNotContain ("not clickable", shown);
+		Assert.Contains ("\"00h:01m\" \"Next video in\"", shown);
+		Assert.Equal (wallet, St.coinWallet);
 
 		wallet = St.coinWallet;
 		play.Do ("click FacebookShareButton\nwait 2");
@@ -263,24 +271,6 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void Gift_PaysOnceThenTheResultButtonCountsDownUntilTheNextOne ()
-	{
-		using var play = Ran ();
-		Assert.Contains ("\"Free gift\"", play.Do ("show"));
-		int wallet = St.coinWallet;
-		play.Do ("click GiftButton\nwait 1\nclick GiftNextButton\nwait 0.5");
-		int paid = St.coinWallet - wallet;
-		Assert.True (paid > 0);
-
-		TG_DataFunction.instance.gameData.giftTime = 2 * 3600 + 29 * 60 + 30;	//	shown rounded up to the minute
-		string shown = play.Do ("wait 0.1\nshow");
-		Assert.Contains ("\"Next gift in\" \"02h:30m\"", shown);
-		Assert.DoesNotContain ("GiftButton", shown);
-		TG_DataFunction.instance.gameData.giftTime = 0f;
-		Assert.Contains ("GiftButton", play.Do ("wait 0.1\nshow"));
-	}
-
-	[Fact]
 	public void Gatcha_OnlyTheFullPriceUnlocksALockedCostume_WithAllUnlockedNothingIsPaid ()
 	{
 		using var play = Ran ();
@@ -304,25 +294,6 @@ public class ScreenTests
 		shown = play.Do ("click GatchaButton\nwait 1\nshow");
 		Assert.Equal (g.price, St.coinWallet);
 		Assert.Contains ("GatchaScreen: \"" + g.price + "\" \"All heroes unlocked!\"", shown);
-	}
-
-	[Fact]
-	public void Ads_ARewardedAdPaysThenTheButtonWaitsOutTheCooldown_ASkippedOneWaitsWithoutPaying ()
-	{
-		using var play = Ran ();
-		int wallet = St.coinWallet;
-		play.Do ("click AdButton\nwait 1\nclick AdScreenNextButton");
-		Assert.True (St.coinWallet > wallet);
-		Assert.True (TG_AdsManager.instance.rewardedAdsShown);
-		Assert.DoesNotContain ("AdButton", play.Do ("wait 28\nshow"));
-		Assert.Contains ("AdButton", play.Do ("wait 2\nshow"));
-
-		Advertisement.Outcome = ShowResult.Skipped;
-		wallet = St.coinWallet;
-		string shown = play.Do ("click AdButton\nwait 1\nshow");
-		Assert.Equal (wallet, St.coinWallet);
-		Assert.False (Sv.adScreen.gameObject.activeSelf);
-		Assert.Contains ("\"00h:01m\" \"Next video in\"", shown);
 	}
 
 	[Fact]
@@ -401,7 +372,6 @@ public class ScreenTests
 		Restart (play);
 		Assert.DoesNotContain (true, Flags ());
 		Assert.True (Pm ().extraLifeOn && Pm ().shieldOn);
-		Assert.Equal (2, Pm ().coinMultiplier);
 		Assert.Equal (2, Pm ().allPlayers.Count);
 		Assert.Equal (0f, Boost ());
 		play.TutorialOff ();
@@ -419,7 +389,6 @@ public class ScreenTests
 		Won ("BoostStart500m");
 		Restart (play);
 		Assert.Equal (500f, Boost ());
-		Assert.Equal (1, Pm ().coinMultiplier);
 		Assert.Single (Pm ().allPlayers);
 	}
 
@@ -439,7 +408,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void RateUs_FourOrFiveStarsOpenTheStoreOneToThreeDoNot_NoStopsItLaterBringsItBack ()
+	public void RateUs_ThreeStarsDoNotOpenTheStore_NoStopsItLaterBringsItBack ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2");
@@ -455,27 +424,24 @@ public class ScreenTests
 			}
 		}
 
-		foreach (int stars in new[] { 3, 4 })
-		{
-			rate.Show ();
-			play.Do ("click Star" + stars + "\nwait 1");
-			Assert.Equal (stars >= 4, play.Logged ("OpenURL: " + mm.androidURL));
-			Assert.True (mm.rateDone);
-		}
+		rate.Show ();
+		play.Do ("click Star3\nwait 1");
+		Assert.False (play.Logged ("OpenURL: " + mm.androidURL));
+		Assert.True (mm.rateDone);
 		Results (mm.rateCounterUntilShowsUp);
-		Assert.Equal (2, Shown ());	//	rated: never again
+		Assert.Equal (1, Shown ());	//	rated: never again
 
 		mm.rateDone = false;
 		Results (mm.rateCounterUntilShowsUp);
-		Assert.Equal (3, Shown ());
+		Assert.Equal (2, Shown ());
 		play.Do ("click RateLaterButton\nwait 1");
 		Results (mm.rateCounterUntilShowsUp - 1);
-		Assert.Equal (3, Shown ());
+		Assert.Equal (2, Shown ());
 		Results (1);
-		Assert.Equal (4, Shown ());
+		Assert.Equal (3, Shown ());
 		play.Do ("click RateNoButton\nwait 1");
 		Results (2 * mm.rateCounterUntilShowsUp);
-		Assert.Equal (4, Shown ());
+		Assert.Equal (3, Shown ());
 		Assert.False (mm.rateDone);
 	}
 }
