@@ -393,18 +393,19 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void Sound_OffMutesEverySource_OnRestoresEachVolume ()
+	public void Sound_OffMutesEverySource_OnGivesEachItsVolumeAndTheLetterAndMultiPurposeOnesTheBreakGlassOne ()
 	{
 		using var play = new Play ();
-		AudioSource[] sources = TG_SoundManager.instance.GetComponents<AudioSource> ();
-		float[] volumes = sources.Select (s => s.volume).ToArray ();
-		Assert.Contains (0.8f, volumes);
+		TG_SoundManager sm = TG_SoundManager.instance;
+		sm.sfxBreakGlassSound.volume = 0.5f;
+		AudioSource[] sources = sm.GetComponents<AudioSource> ();
+		float[] volumes = sources.Select (s => s == sm.sfxLetterSound || s == sm.sfxMultifunction ? 0.5f : s.volume).ToArray ();
 		play.Do ("wait 2\nclick HiderButton\nwait 1\nclick SettingButton\nclick SoundOnButton");
 		Assert.All (sources, s => Assert.Equal (0f, s.volume));
 		Assert.Contains ("\"Sound: off\"", play.Do ("show"));
 		play.Do ("click SoundOffButton");
 		Assert.Equal (volumes, sources.Select (s => s.volume));
-		Assert.True (TG_SoundManager.instance.isSoundOn);
+		Assert.True (sm.isSoundOn);
 	}
 
 	[Fact]
