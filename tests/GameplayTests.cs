@@ -1,6 +1,6 @@
 // The run's gameplay (jobs J5-J10, J18) through the start's own scene: taps, pick-ups, hazards, letters,
 // friends' signs and the tutorial. Hazards and pick-ups are copies of the scene's own prefabs set in the
-// hero's way, as the creators set them; a small player jumps the gaps and punches where a run must go far.
+// hero's way, as the creators set them; Play's careful player jumps the gaps and punches where a run must go far.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -40,44 +40,6 @@ public class GameplayTests
 	static GameObject FoePrefab => TG_EnemyManager.instance.enemyPrefabs [0];
 	static GameObject CratePrefab => TG_ThemeManager.instance.currentTheme.obstaclePrefabs [0];
 	static GameObject BarrelPrefab => TG_EnemyManager.instance.enemyBarrelPrefabs [0].GetComponent<TG_EnemyPushBarrel> ().barrelPrefab;
-
-	static readonly string[] panels = { "MotorPowerUp", "DronePowerUp", "PlanePowerUp", "HorseyPowerUp", "ShootDronePowerUp", "UfoPowerUp", "ExtraLife", "NewHeroJoins" };
-
-	//	one frame of a careful player: a panel's button when time stands still, a jump at a roof's end
-	//	(a double jump short of the next roof), a punch at what is ahead
-	static void Step (Play play, bool punch = true)
-	{
-		if (Time.timeScale < 0.01f)
-		{
-			string open = panels.FirstOrDefault (p => GameObject.Find (p) != null);
-			play.Do ("click " + (open == "NewHeroJoins" ? "NewHeroButton" : open + "Button"));
-			return;
-		}
-		Vector3 p = Hero.transform.position;
-		Rigidbody rb = Hero.GetComponent<Rigidbody> ();
-		var roofs = SV.GroundParent.GetComponentsInChildren<TG_Building> ();
-		TG_Building cur = roofs.FirstOrDefault (b => b.posStart.x - 0.6f <= p.x && p.x <= b.posEnd.x + 0.6f);
-		TG_Building next = roofs.Where (b => b.posStart.x > p.x + 0.6f).OrderBy (b => b.posStart.x).FirstOrDefault ();
-		bool grounded = Mathf.Abs (rb.velocity.y) < 0.1f;
-		string tap = null;
-		if (next != null && grounded && cur != null && cur.posEnd.x - p.x < 1.2f + (next.posStart.y - cur.posEnd.y) * 0.3f)
-			tap = "TapJump";
-		else if (next != null && !grounded && rb.velocity.y < 2f && (cur == null || cur.posEnd.x - p.x < 1.5f) && p.y - 0.8f < next.posStart.y + 1f && Hero.jumpCounter < 2)
-			tap = "TapJump";
-		else if (punch && Physics.OverlapBox (p + new Vector3 (2.5f, 0f, 0f), new Vector3 (2.5f, 1.2f, 5f), Quaternion.identity, 1 << 10).Any (c => c.tag != "Untagged"))
-			tap = "TapAttack";
-		if (tap != null)
-			play.Do ("click " + tap);
-		else
-			Host.Step ();
-	}
-
-	//	the careful player for some seconds, or until a condition holds
-	static void Drive (Play play, float seconds, Func<bool> until = null, bool punch = true)
-	{
-		for (int f = 0; f < seconds * 60f && !Hero.dead && (until == null || !until ()); f++)
-			Step (play, punch);
-	}
 
 	// ---- the jobs
 
@@ -126,7 +88,7 @@ public class GameplayTests
 			var near = SV.ObjectParent.GetComponentsInChildren<TG_Coin> ().Where (c => Vector3.Distance (c.transform.position, at) < 3f)
 				.Select (c => (c, arc: c.transform.parent.name == "coinParent")).ToList ();
 			int before = ST.coinCurrent;
-			Step (play);
+			play.Step ();
 			var taken = near.Where (x => !x.c.gameObject.activeInHierarchy).ToList ();
 			fromArcs += taken.Count (x => x.arc);
 			fromRoofs += taken.Count (x => !x.arc);
@@ -141,7 +103,7 @@ public class GameplayTests
 		using var play = Run ();
 		Ahead (SV.powerupPrefab, 2f);
 		play.Do ("wait 0.5");
-		string panel = panels [PM.powerUpPicked];
+		string panel = Play.Panels [PM.powerUpPicked];
 		Assert.True (play.Logged ("[screen] " + panel + " shown"));
 		Assert.True (Time.timeScale < 0.01f);
 		Assert.False (PM.powerUpOn);
@@ -171,7 +133,7 @@ public class GameplayTests
 		using var play = Run (beforeStart: () => { SV.createTextEvery = 0f; SV.textChanceAppears = 100f; });
 		string word = SV.textCurrent;
 		//	the game sets the word's next letter over a roof ahead
-		Drive (play, 6f, () => SV.ObjectParent.GetComponentsInChildren<TG_Letter> ().Length > 0);
+		play.Drive (6f, () => SV.ObjectParent.GetComponentsInChildren<TG_Letter> ().Length > 0);
 		TG_Letter made = SV.ObjectParent.GetComponentsInChildren<TG_Letter> ().First ();
 		Assert.Equal (word.Substring (0, 1), made.text.text);
 		Assert.Contains (SV.GroundParent.GetComponentsInChildren<TG_Building> (), b => Vector3.Distance (b.posMid + Vector3.up * 5f, made.transform.position) < 0.01f);
@@ -179,13 +141,13 @@ public class GameplayTests
 		for (int i = 0; i < word.Length; i++)
 		{
 			Ahead (SV.textPrefab, 1.5f).GetComponent<TG_Letter> ().text.text = word.Substring (i, 1);
-			Drive (play, 0.2f);
+			play.Drive (0.2f);
 			Assert.Equal (i + 1, SV.textIndex);
 			var bar = SV.letterScreen.textParent.GetComponentsInChildren<UnityEngine.UI.Text> (true);
 			Assert.Equal (i + 1, bar.Count (t => t.color == Color.white));	//	lit
 			Assert.True (play.Logged ("[screen] LetterBar shown"));
 		}
-		Drive (play, 2.5f);
+		play.Drive (2.5f);
 		Assert.False (Hero.dead);
 		Assert.Equal (0, SV.textIndex);
 		Assert.Contains (SV.textCurrent, SV.textsCollect);
@@ -206,7 +168,7 @@ public class GameplayTests
 		Assert.Equal ("150m", ana.distance.text);
 		Assert.Equal ("320m", SV.papans.Single (p => p.playerName.text == "Budi").distance.text);
 
-		Drive (play, 20f, () => ana.passed);
+		play.Drive (20f, () => ana.passed);
 		Assert.True (ana.placedPos && ana.gameObject.activeSelf);
 		Assert.InRange (ana.transform.position.x, 139.5f, 140.5f);	//	the run starts at x -10: 150 m is x 140
 		Assert.True (Physics.Linecast (ana.transform.position, ana.transform.position + Vector3.down * 2.01f, SV.layerMaskGround));
@@ -221,7 +183,7 @@ public class GameplayTests
 		string[] texts = { "Foes ahead!", "Grab the coins", "Watch out for obstacles!", "Tap to jump", "Tap again in the air", "You are ready." };
 		for (int step = 0; step < 6; step++)
 		{
-			Drive (play, 15f, () => SV.tutorialPaused);
+			play.Drive (15f, () => SV.tutorialPaused);
 			Assert.Equal (step, SV.tutorialStep);
 			Assert.Equal (0f, Time.timeScale);
 			Assert.StartsWith ("BalloonChat: \"" + texts [step], play.Do ("wait 1\nshow").Split ('\n').Single (l => l.StartsWith ("  BalloonChat")).Trim ());
@@ -275,14 +237,14 @@ public class GameplayTests
 	{
 		using var play = Run ();
 		PM.powerUpDuration = 1f;
-		Drive (play, 2f);	//	full speed
+		play.Drive (2f);	//	full speed
 		string[] rides = { "Bike", null, "Plane", "Horsey", null, "Ufo" };
 		for (int k = 0; k < 6; k++)
 		{
 			PM.powerUpPicked = k;
 			PM.GivePowerUp ();	//	as the panel's button gives it
 			float top = -100f, rise = 0f;
-			Drive (play, 0.7f, () => { top = Mathf.Max (top, Hero.transform.position.y); rise = Mathf.Max (rise, Hero.GetComponent<Rigidbody> ().velocity.y); return false; });
+			play.Drive (0.7f, () => { top = Mathf.Max (top, Hero.transform.position.y); rise = Mathf.Max (rise, Hero.GetComponent<Rigidbody> ().velocity.y); return false; });
 			Assert.True (PM.powerUpOn);
 			Assert.True (SV.inGameMenuBar.sliderFuel.value < 0.5f && SV.inGameMenuBar.sliderFuelObject.activeSelf, "power-up " + k);
 			if (rides [k] != null)
@@ -298,12 +260,12 @@ public class GameplayTests
 			if (k == 4)
 				Assert.Contains (Object.FindObjectsOfType<TG_Bullet> (), b => b.gameObject.activeInHierarchy && b.moving);
 
-			Drive (play, 1f, () => !PM.powerUpOn);
+			play.Drive (1f, () => !PM.powerUpOn);
 			Assert.False (PM.powerUpOn || Hero.bikeOn || Hero.flyOn || Hero.planeOn || Hero.horseyOn || Hero.ufoOn || PM.shootDrone.gameObject.activeSelf);
 			if (rides [k] != null)
 				Assert.True (play.Logged ("[screen] " + rides [k] + " hidden"));
 			Assert.True (Hero.invincible && !SV.inGameMenuBar.sliderFuelObject.activeSelf);
-			Drive (play, 1f);
+			play.Drive (1f);
 		}
 		Assert.False (Hero.dead);
 	}
@@ -317,8 +279,8 @@ public class GameplayTests
 		PM.powerUpPicked = 5;
 		PM.GivePowerUp ();
 		TG_Building inside = null;
-		Drive (play, 5f, () => (inside = SV.GroundParent.GetComponentsInChildren<TG_Building> ().FirstOrDefault (b => b.insideBuilding)) != null);
-		Drive (play, 10f, () => Hero.transform.position.x > inside.posEnd.x);
+		play.Drive (5f, () => (inside = SV.GroundParent.GetComponentsInChildren<TG_Building> ().FirstOrDefault (b => b.insideBuilding)) != null);
+		play.Drive (10f, () => Hero.transform.position.x > inside.posEnd.x);
 		Assert.True (Hero.transform.position.x > inside.posEnd.x && Hero.ufoOn);
 	}
 
@@ -357,7 +319,7 @@ public class GameplayTests
 		Assert.False (PM.shieldOn);	//	the shield took it
 		Assert.True (Hero.invincible && PM.extraLifeOn);
 		Assert.Equal (2, PM.allPlayers.Count);
-		Drive (play, 2.1f);
+		play.Drive (2.1f);
 
 		Ahead (CratePrefab, 2.5f);
 		play.Do ("wait 0.4");
@@ -367,7 +329,7 @@ public class GameplayTests
 		Assert.Equal (1f, Time.timeScale);
 		Assert.True (play.Logged ("[screen] ExtraLife hidden"));
 		Assert.Equal (2, PM.allPlayers.Count);
-		Drive (play, 2.1f);
+		play.Drive (2.1f);
 
 		TG_Costume follower = PM.allPlayers [1].costume;
 		Ahead (CratePrefab, 2.5f);
@@ -378,7 +340,7 @@ public class GameplayTests
 		Ahead (CratePrefab, 2.5f);
 		play.Do ("wait 0.4");
 		Assert.False (Hero.dead);
-		Drive (play, 2.1f);
+		play.Drive (2.1f);
 
 		PM.powerUpPicked = 2;	//	the plane is lost instead of the hero
 		PM.GivePowerUp ();
@@ -394,12 +356,12 @@ public class GameplayTests
 	{
 		using var play = Run (beforeStart: () => { SV.startSpawningMissileAfterDist = 0f; SV.delayMissileSpawn = 0.3f; SV.delayMissileShow = 1f; });
 		TG_MissileSign sign = null;
-		Drive (play, 1f, () => (sign = Object.FindObjectOfType<TG_MissileSign> ()) != null, false);
+		play.Drive (1f, () => (sign = Object.FindObjectOfType<TG_MissileSign> ()) != null, false);
 		Assert.Null (Object.FindObjectOfType<TG_Missile> ());
 		PM.shieldOn = true;
-		Drive (play, 1.5f, () => Object.FindObjectOfType<TG_Missile> () != null, false);
+		play.Drive (1.5f, () => Object.FindObjectOfType<TG_Missile> () != null, false);
 		Assert.False (sign.gameObject.activeSelf);	//	the sign gives way to its missile
-		Drive (play, 1f, () => !PM.shieldOn, false);
+		play.Drive (1f, () => !PM.shieldOn, false);
 		Assert.False (PM.shieldOn);	//	the missile got the leader, standing on its roof
 		SV.startSpawningMissileAfterDist = 1000f;
 		TG_MissileManager.instance.startMissileCountDown = false;
@@ -408,7 +370,7 @@ public class GameplayTests
 		TG_EnemyPushBarrel pusher = Ahead (TG_EnemyManager.instance.enemyBarrelPrefabs [0], 18f).GetComponent<TG_EnemyPushBarrel> ();
 		pusher.CreateBarrel ();
 		TG_Barrel barrel = pusher.barrel.GetComponent<TG_Barrel> ();
-		Drive (play, 2f, () => pusher.animEvent.barrelScript != null);	//	the hero in range: the attack animation starts
+		play.Drive (2f, () => pusher.animEvent.barrelScript != null);	//	the hero in range: the attack animation starts
 		Assert.False (barrel.startRolling);
 		play.Do ("wait 0.25");
 		Assert.True (barrel.startRolling && barrel.body.GetComponent<Rigidbody> ().velocity.x < 0f);
@@ -416,9 +378,9 @@ public class GameplayTests
 		PM.shieldOn = true;
 		TG_EnemyManager.instance.CreateEnemyInTheSky ();
 		TG_LaserAnimationEvent laser = Object.FindObjectsOfType<TG_LaserAnimationEvent> ().First (l => l.gameObject.activeInHierarchy);
-		Drive (play, 3f, () => laser.checkTargetOn);
+		play.Drive (3f, () => laser.checkTargetOn);
 		float on = Time.time;
-		Drive (play, 1f, () => !laser.checkTargetOn);
+		play.Drive (1f, () => !laser.checkTargetOn);
 		Assert.Equal (0.5f, Time.time - on, 1);
 		Assert.False (PM.shieldOn);	//	the laser got the leader while on
 

@@ -36,6 +36,46 @@ public sealed class Play : IDisposable
 	//	the settings' tutorial button, as a player who knows the game turns it off
 	public void TutorialOff () => Do ("click HiderButton\nwait 1\nclick SettingButton\nclick TutorialOnButton\nclick SettingsBackButton\nwait 0.5");
 
+	public static readonly string[] Panels = { "MotorPowerUp", "DronePowerUp", "PlanePowerUp", "HorseyPowerUp", "ShootDronePowerUp", "UfoPowerUp", "ExtraLife", "NewHeroJoins" };
+
+	static TG_CharacterController Hero => TG_PlayerManager.instance.mainCharControl;
+
+	//	one frame of a careful player: a panel's button when time stands still, a jump at a roof's end
+	//	(a double jump short of the next roof), a punch at what is ahead
+	public void Step (bool punch = true)
+	{
+		if (Time.timeScale < 0.01f)
+		{
+			string open = Panels.FirstOrDefault (p => GameObject.Find (p) != null);
+			Do ("click " + (open == "NewHeroJoins" ? "NewHeroButton" : open + "Button"));
+			return;
+		}
+		Vector3 p = Hero.transform.position;
+		Rigidbody rb = Hero.GetComponent<Rigidbody> ();
+		var roofs = TG_StaticVars.instance.GroundParent.GetComponentsInChildren<TG_Building> ();
+		TG_Building cur = roofs.FirstOrDefault (b => b.posStart.x - 0.6f <= p.x && p.x <= b.posEnd.x + 0.6f);
+		TG_Building next = roofs.Where (b => b.posStart.x > p.x + 0.6f).OrderBy (b => b.posStart.x).FirstOrDefault ();
+		bool grounded = Mathf.Abs (rb.velocity.y) < 0.1f;
+		string tap = null;
+		if (next != null && grounded && cur != null && cur.posEnd.x - p.x < 1.2f + (next.posStart.y - cur.posEnd.y) * 0.3f)
+			tap = "TapJump";
+		else if (next != null && !grounded && rb.velocity.y < 2f && (cur == null || cur.posEnd.x - p.x < 1.5f) && p.y - 0.8f < next.posStart.y + 1f && Hero.jumpCounter < 2)
+			tap = "TapJump";
+		else if (punch && Physics.OverlapBox (p + new Vector3 (2.5f, 0f, 0f), new Vector3 (2.5f, 1.2f, 5f), Quaternion.identity, 1 << 10).Any (c => c.tag != "Untagged"))
+			tap = "TapAttack";
+		if (tap != null)
+			Do ("click " + tap);
+		else
+			Host.Step ();
+	}
+
+	//	the careful player for some seconds, or until a condition holds
+	public void Drive (float seconds, Func<bool> until = null, bool punch = true)
+	{
+		for (int f = 0; f < seconds * 60f && !Hero.dead && (until == null || !until ()); f++)
+			Step (punch);
+	}
+
 	public void Dispose ()
 	{
 		Engine.LogSink = Console.WriteLine;

@@ -1,5 +1,4 @@
 // The run (J3), jumping (J4) and the run's end (J11) from the start, and the rules they rest on.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,28 +13,6 @@ public class RunTests
 	static TG_CharacterController Hero => TG_PlayerManager.instance.mainCharControl;
 
 	static float ViewX (Vector3 p) => Camera.main.WorldToViewportPoint (p).x;
-
-	//	a player's taps, frame by frame: the panels' buttons, a jump at a roof's end (again over a
-	//	gap), else a punch four times a second
-	static void Survive (Play play, float seconds, Action eachFrame)
-	{
-		for (int f = 0; f < seconds * 60f && !Hero.dead; f++)
-		{
-			Vector3 p = Hero.transform.position, a = p + new Vector3 (3.5f, 3f, 0f);
-			bool ground = Physics.Linecast (p, p + Vector3.down, 1 << 8);
-			bool wall = Physics.Linecast (p + Vector3.up * 0.4f, p + new Vector3 (1.2f, 0.4f, 0f), 1 << 8);
-			string panel = Time.timeScale > 0.5f ? null : play.Do ("show").Split ('\n').First (l => l.StartsWith ("buttons:")).Split (' ')
-				.FirstOrDefault (b => b.EndsWith ("PowerUpButton") || b == "NewHeroButton" || b == "ExtraLifeButton");
-			if (panel != null)
-				play.Do ("click " + panel);
-			else if (ground ? Hero.GetComponent<Rigidbody> ().velocity.y <= 0.01f && (wall || !Physics.Linecast (a, a + Vector3.down * 33f, 1 << 8))
-				: Hero.jumpCounter == 1 && Hero.GetComponent<Rigidbody> ().velocity.y < 0f && !Physics.Linecast (p, p + Vector3.down * 8f, 1 << 8))
-				play.Do ("click TapJump");
-			else
-				play.Do (f % 15 == 0 ? "click TapAttack" : "wait 0.0167");
-			eachFrame ();
-		}
-	}
 
 	[Fact]
 	public void J3_ATapStartsTheRunTheWorldKeepsComingAndTheDistanceCounts ()
@@ -76,7 +53,7 @@ public class RunTests
 		float early = St.distanceCurrent;
 		Assert.True (early > 1f, "distance " + early);
 
-		Survive (play, 12f, () => Track (true));
+		play.Drive (12f, () => { Track (true); return false; });
 		Assert.False (Hero.dead);
 		Assert.True (St.distanceCurrent > early + 100f, "distance " + St.distanceCurrent);
 		Assert.True (Sv.difficulty >= 2);
