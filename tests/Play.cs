@@ -2,6 +2,7 @@
 // data folder, driven by the start's commands; the log keeps every Debug.Log line and screen change.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -20,9 +21,12 @@ public sealed class Play : IDisposable
 		Boot (configure, serverVersion);
 	}
 
-	//	a new process on the same data folder
+	//	a new process on the same data folder, on a device in English (the game starts in the device's
+	//	language) with the invariant number format, whatever the machine's
 	public void Boot (Action configure = null, string serverVersion = "1.0.0")
 	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		CultureInfo.CurrentUICulture = CultureInfo.GetCultureInfo ("en");
 		Engine.LogSink = Log.Add;
 		Host.Boot (Data, 1, serverVersion, configure);
 	}
