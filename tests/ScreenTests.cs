@@ -1,7 +1,6 @@
 // The screens after a run and around the menu (J12-J17, J23, J24) and the rules they rest on: the rescue,
 // the result actions, challenges, lucky spin, settings, language, rate us and quit.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -2,7 +2,6 @@
 // own scenes, then the rules they rest on. The game-server stand-in lives for the whole test process:
 // tests that need an online copy or a server setting pick their own player or restore what they change.
 using System;
-using System.IO;
 using System.Linq;
 using Xunit;
 
