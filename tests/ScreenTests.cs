@@ -396,7 +396,7 @@ public class ScreenTests
 	{
 		using var play = new Play ();
 		TG_SoundManager sm = TG_SoundManager.instance;
-		sm.sfxBreakGlassSound.volume = 0.5f;
+		sm.sfxBreakGlassSound.volume = 0.5f;	//	not the letter and multi-purpose sources' own volume, which EnableAll does not give back
 		AudioSource[] sources = sm.GetComponents<AudioSource> ();
 		float[] volumes = sources.Select (s => s == sm.sfxLetterSound || s == sm.sfxMultifunction ? 0.5f : s.volume).ToArray ();
 		play.Do ("wait 2\nclick HiderButton\nwait 1\nclick SettingButton\nclick SoundOnButton");
