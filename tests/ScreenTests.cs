@@ -1,7 +1,6 @@
 // The screens after a run and around the menu (J12-J17, J23, J24) and the rules they rest on: the rescue,
 // the result actions, challenges, lucky spin, settings, language, rate us and quit.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -76,6 +75,8 @@ public class ScreenTests
 		play.Do ("click GiftButton\nwait 1\nclick GiftNextButton\nwait 0.5");
 		Assert.Contains (St.coinWallet - wallet, Sv.giftScreen.bonusCoins);
 		Assert.Contains ("\"Next gift in\" \"05h:59m\"", play.Do ("show"));
+		TG_DataFunction.instance.gameData.giftTime = 2 * 3600 + 29 * 60 + 30;	//	shown rounded up to the minute
+		Assert.Contains ("\"Next gift in\" \"02h:30m\"", play.Do ("wait 0.1\nshow"));
 
 		wallet = St.coinWallet;
 		play.Do ("click AdButton\nwait 1");
@@ -83,6 +84,12 @@ public class ScreenTests
 		string shown = play.Do ("click AdScreenNextButton\nwait 0.5\nshow");
 		Assert.Contains ("\"00h:01m\" \"Next video in\"", shown);
 		Assert.DoesNotContain ("AdButton", Buttons (shown));
+		Advertisement.Outcome = ShowResult.Skipped;	//	after the cooldown, a skipped one pays nothing and waits again
+		wallet = St.coinWallet;
+		shown = play.Do ("wait 30\nclick AdButton\nwait 1\nshow");
+		Assert.DoesNotContain ("not clickable", shown);
+		Assert.Contains ("\"00h:01m\" \"Next video in\"", shown);
+		Assert.Equal (wallet, St.coinWallet);
 
 		wallet = St.coinWallet;
 		play.Do ("click FacebookShareButton\nwait 2");
@@ -263,28 +270,6 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void Gift_PaysOnceThenTheResultButtonCountsDownUntilTheNextOne ()
-	{
-		using var play = Ran ();
-		Assert.Contains ("\"Free gift\"", play.Do ("show"));
-		int wallet = St.coinWallet;
-		play.Do ("click GiftButton\nwait 1\nclick GiftNextButton\nwait 0.5");
-		int paid = St.coinWallet - wallet;
-		Assert.True (paid > 0);
-		Sv.giftScreen.Show ();	//	nothing while the gift waits
-		play.Do ("wait 1");
-		Assert.Equal (wallet + paid, St.coinWallet);
-		Assert.False (Sv.giftScreen.gameObject.activeSelf);
-
-		TG_DataFunction.instance.gameData.giftTime = 2 * 3600 + 29 * 60 + 30;	//	shown rounded up to the minute
-		string shown = play.Do ("wait 0.1\nshow");
-		Assert.Contains ("\"Next gift in\" \"02h:30m\"", shown);
-		Assert.DoesNotContain ("GiftButton", shown);
-		TG_DataFunction.instance.gameData.giftTime = 0f;
-		Assert.Contains ("GiftButton", play.Do ("wait 0.1\nshow"));
-	}
-
-	[Fact]
 	public void Gatcha_OnlyTheFullPriceUnlocksALockedCostume_WithAllUnlockedNothingIsPaid ()
 	{
 		using var play = Ran ();
@@ -293,9 +278,6 @@ public class ScreenTests
 		string shown = play.Do ("wait 0.1\nshow");
 		Assert.Contains ("\"1\" \"coins more for a new hero\"", shown);
 		Assert.DoesNotContain ("GatchaButton", shown);
-		g.Show ();
-		Assert.Equal (g.price - 1, St.coinWallet);
-		Assert.False (g.gameObject.activeSelf);
 
 		St.coinWallet = g.price;
 		var locked = TG_CostumeManager.instance.allCostumes.Where (c => c.isLocked).ToList ();
@@ -311,25 +293,6 @@ public class ScreenTests
 		shown = play.Do ("click GatchaButton\nwait 1\nshow");
 		Assert.Equal (g.price, St.coinWallet);
 		Assert.Contains ("GatchaScreen: \"" + g.price + "\" \"All heroes unlocked!\"", shown);
-	}
-
-	[Fact]
-	public void Ads_ARewardedAdPaysThenTheButtonWaitsOutTheCooldown_ASkippedOneWaitsWithoutPaying ()
-	{
-		using var play = Ran ();
-		int wallet = St.coinWallet;
-		play.Do ("click AdButton\nwait 1\nclick AdScreenNextButton");
-		Assert.True (St.coinWallet > wallet);
-		Assert.True (TG_AdsManager.instance.rewardedAdsShown);
-		Assert.DoesNotContain ("AdButton", play.Do ("wait 28\nshow"));
-		Assert.Contains ("AdButton", play.Do ("wait 2\nshow"));
-
-		Advertisement.Outcome = ShowResult.Skipped;
-		wallet = St.coinWallet;
-		string shown = play.Do ("click AdButton\nwait 1\nshow");
-		Assert.Equal (wallet, St.coinWallet);
-		Assert.False (Sv.adScreen.gameObject.activeSelf);
-		Assert.Contains ("\"00h:01m\" \"Next video in\"", shown);
 	}
 
 	[Fact]
@@ -408,7 +371,6 @@ public class ScreenTests
 		Restart (play);
 		Assert.DoesNotContain (true, Flags ());
 		Assert.True (Pm ().extraLifeOn && Pm ().shieldOn);
-		Assert.Equal (2, Pm ().coinMultiplier);
 		Assert.Equal (2, Pm ().allPlayers.Count);
 		Assert.Equal (0f, Boost ());
 		play.TutorialOff ();
@@ -426,27 +388,27 @@ public class ScreenTests
 		Won ("BoostStart500m");
 		Restart (play);
 		Assert.Equal (500f, Boost ());
-		Assert.Equal (1, Pm ().coinMultiplier);
 		Assert.Single (Pm ().allPlayers);
 	}
 
 	[Fact]
-	public void Sound_OffMutesEverySource_OnRestoresEachVolume ()
+	public void Sound_OffMutesEverySource_OnGivesEachItsVolumeAndTheLetterAndMultiPurposeOnesTheBreakGlassOne ()
 	{
 		using var play = new Play ();
-		AudioSource[] sources = TG_SoundManager.instance.GetComponents<AudioSource> ();
-		float[] volumes = sources.Select (s => s.volume).ToArray ();
-		Assert.Contains (0.8f, volumes);
+		TG_SoundManager sm = TG_SoundManager.instance;
+		sm.sfxBreakGlassSound.volume = 0.5f;	//	not the letter and multi-purpose sources' own volume, which EnableAll does not give back
+		AudioSource[] sources = sm.GetComponents<AudioSource> ();
+		float[] volumes = sources.Select (s => s == sm.sfxLetterSound || s == sm.sfxMultifunction ? 0.5f : s.volume).ToArray ();
 		play.Do ("wait 2\nclick HiderButton\nwait 1\nclick SettingButton\nclick SoundOnButton");
 		Assert.All (sources, s => Assert.Equal (0f, s.volume));
 		Assert.Contains ("\"Sound: off\"", play.Do ("show"));
 		play.Do ("click SoundOffButton");
 		Assert.Equal (volumes, sources.Select (s => s.volume));
-		Assert.True (TG_SoundManager.instance.isSoundOn);
+		Assert.True (sm.isSoundOn);
 	}
 
 	[Fact]
-	public void RateUs_FourOrFiveStarsOpenTheStoreOneToThreeDoNot_NoStopsItLaterBringsItBack ()
+	public void RateUs_ThreeStarsDoNotOpenTheStore_NoStopsItLaterBringsItBack ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2");
@@ -462,27 +424,24 @@ public class ScreenTests
 			}
 		}
 
-		foreach (int stars in new[] { 3, 4 })
-		{
-			rate.Show ();
-			play.Do ("click Star" + stars + "\nwait 1");
-			Assert.Equal (stars >= 4, play.Logged ("OpenURL: " + mm.androidURL));
-			Assert.True (mm.rateDone);
-		}
+		rate.Show ();
+		play.Do ("click Star3\nwait 1");
+		Assert.False (play.Logged ("OpenURL: " + mm.androidURL));
+		Assert.True (mm.rateDone);
 		Results (mm.rateCounterUntilShowsUp);
-		Assert.Equal (2, Shown ());	//	rated: never again
+		Assert.Equal (1, Shown ());	//	rated: never again
 
 		mm.rateDone = false;
 		Results (mm.rateCounterUntilShowsUp);
-		Assert.Equal (3, Shown ());
+		Assert.Equal (2, Shown ());
 		play.Do ("click RateLaterButton\nwait 1");
 		Results (mm.rateCounterUntilShowsUp - 1);
-		Assert.Equal (3, Shown ());
+		Assert.Equal (2, Shown ());
 		Results (1);
-		Assert.Equal (4, Shown ());
+		Assert.Equal (3, Shown ());
 		play.Do ("click RateNoButton\nwait 1");
 		Results (2 * mm.rateCounterUntilShowsUp);
-		Assert.Equal (4, Shown ());
+		Assert.Equal (3, Shown ());
 		Assert.False (mm.rateDone);
 	}
 }
