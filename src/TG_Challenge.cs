@@ -1,7 +1,9 @@
+/*
+ * A challenge of TG_ChallengeManager's list. The run's end adds the run's statistic of its kind to
+ * currentCounter (or keeps the best single run when inOneRun) until goal is reached.
+ */
 using System;
 
-// A challenge of TG_ChallengeManager's list. The run's end adds the run's statistic of its kind to
-// currentCounter (or keeps the best single run when inOneRun) until goal is reached.
 [Serializable]
 public class TG_Challenge
 {

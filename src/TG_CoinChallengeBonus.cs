@@ -1,10 +1,12 @@
+/*
+ * The coins of a completed challenge: paid into the wallet at once, then shown flying from the
+ * challenge item to the wallet's coin icon (target, a sibling of this object).
+ */
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
 
-// The coins of a completed challenge: paid into the wallet at once, then shown flying from the
-// challenge item to the wallet's coin icon (target, a sibling of this object).
 public class TG_CoinChallengeBonus : MonoBehaviour
 {
 	public Text coinText;

@@ -1,7 +1,9 @@
+/*
+ * One hero look, on a costume prefab listed by TG_CostumeManager. isLocked is the truth the save,
+ * the rescue screen, the gatcha and the online merge read and clear.
+ */
 using UnityEngine;
 
-// One hero look, on a costume prefab listed by TG_CostumeManager. isLocked is the truth the save,
-// the rescue screen, the gatcha and the online merge read and clear.
 public class TG_Costume : MonoBehaviour
 {
 	public string id;

@@ -1,8 +1,10 @@
+/*
+ * The credits, opened from the settings screen.
+ */
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-// The credits, opened from the settings screen.
 public class TG_CreditScreen : MonoBehaviour
 {
 	public Button back;

@@ -1,10 +1,12 @@
+/*
+ * The result screen's gatcha: the wallet pays price for a random locked costume, which is unlocked
+ * and shown. With every costume unlocked nothing is paid and allUnlocked shows instead.
+ */
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
 
-// The result screen's gatcha: the wallet pays price for a random locked costume, which is unlocked
-// and shown. With every costume unlocked nothing is paid and allUnlocked shows instead.
 public class TG_GatchaScreen : MonoBehaviour
 {
 	public int price = 500;

@@ -1,10 +1,12 @@
+/*
+ * The result screen's free gift: a random amount of coins, then giftHours of countdown in
+ * TG_GameData.giftTime before the next one (the result screen shows it).
+ */
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
 
-// The result screen's free gift: a random amount of coins, then giftHours of countdown in
-// TG_GameData.giftTime before the next one (the result screen shows it).
 public class TG_GiftScreen : MonoBehaviour
 {
 	public List<int> bonusCoins;

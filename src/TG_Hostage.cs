@@ -1,7 +1,9 @@
+/*
+ * A captive the rescue screen frees, on a hostage prefab listed by TG_HostageManager. Freed the
+ * first time, it gives bonusCostume (when it has one) and bonusCoin otherwise.
+ */
 using UnityEngine;
 
-// A captive the rescue screen frees, on a hostage prefab listed by TG_HostageManager. Freed the
-// first time, it gives bonusCostume (when it has one) and bonusCoin otherwise.
 public class TG_Hostage : MonoBehaviour
 {
 	public string id;

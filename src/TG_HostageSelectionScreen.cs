@@ -1,8 +1,10 @@
+/*
+ * Every hostage's preview, freed ones on their unlocked base, and how many are freed.
+ */
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-// Every hostage's preview, freed ones on their unlocked base, and how many are freed.
 public class TG_HostageSelectionScreen : MonoBehaviour
 {
 	public RectTransform hostageParent;

@@ -1,9 +1,11 @@
+/*
+ * Switches every localized text through I2. The translations are the game data file
+ * Localization.csv (Key,English,Indonesian,...), shipped next to the game.
+ */
 using UnityEngine;
 using I2.Loc;
 using System.IO;
 
-// Switches every localized text through I2. The translations are the game data file
-// Localization.csv (Key,English,Indonesian,...), shipped next to the game.
 public class TG_LanguageManager : MonoBehaviour
 {
 	public static TG_LanguageManager instance;
