@@ -120,7 +120,13 @@ public class TG_CharacterController : MonoBehaviour
 	{
 		TG_StaticVars sv = TG_StaticVars.instance;
 		bool flying = flyOn || planeOn || ufoOn;
-		float factor = TG_PlayerManager.instance.boost ? 2f : bikeOn ? 1.5f : planeOn ? 1.3f : 1f;
+		float factor = 1f;
+		if (TG_PlayerManager.instance.boost)
+			factor = 2f;
+		else if (bikeOn)
+			factor = 1.5f;
+		else if (planeOn)
+			factor = 1.3f;
 		hSpeed = Mathf.MoveTowards (hSpeed, hSpeedMax * factor, hAccelerateSpeed * Time.deltaTime);
 
 		Vector3 v = rigidBody.velocity;

@@ -77,18 +77,32 @@ public class TG_PlayerManager : MonoBehaviour
 		team.Add (TG_Statistic.instance.randomHero && unlocked > 0 ? cm.unlockedCostumes [Random.Range (0, unlocked)] : cm.selectedCostume);
 		mainCharControl.SetCostume (team [0]);
 
-		int extra = gm.rewardStart3Hero ? 2 : gm.rewardStart2Hero ? 1 : 0;
+		int extra = 0;
+		if (gm.rewardStart3Hero)
+			extra = 2;
+		else if (gm.rewardStart2Hero)
+			extra = 1;
 		for (int i = 0; i < extra && allPlayers.Count < unlocked; i++)
 		{
 			PickRandomCostume ();
 			CreateHeroBehindOfLeader ();
 		}
-		boostDistance = gm.rewardBoost500m ? 500f : gm.rewardBoost250m ? 250f : 0f;
+		if (gm.rewardBoost500m)
+			boostDistance = 500f;
+		else if (gm.rewardBoost250m)
+			boostDistance = 250f;
+		else
+			boostDistance = 0f;
 		shieldOn = gm.rewardShield;
 		extraLifeOn = gm.rewardExtraLife;
 		randomPowerUp = gm.rewardRandomPowerUp;
 		//	kept for the whole run: the flags are cleared now
-		coinMultiplier = gm.rewardCoinsTriple ? 3 : gm.rewardCoinsDouble ? 2 : 1;
+		if (gm.rewardCoinsTriple)
+			coinMultiplier = 3;
+		else if (gm.rewardCoinsDouble)
+			coinMultiplier = 2;
+		else
+			coinMultiplier = 1;
 		TG_StaticVars.instance.luckySpinScreen.ResetFlag ();
 
 		CalculateEnemyNeededToBeKilledToGetNewHero (0);
