@@ -54,13 +54,20 @@ public class TG_CostumeManager : MonoBehaviour
 	//	"0,1,4": the unlocked ids as the game server keeps them
 	public string FindUnlockedCustomeToString ()
 	{
-		List<string> ids = new List<string> ();
+		string ids = "";
+		bool first = true;
 		int count = allCostumes.Count;
 		for (int i = 0; i < count; i++)
 		{
 			if (!allCostumes [i].isLocked)
-				ids.Add (allCostumes [i].id);
+			{
+				if (first)
+					ids = "" + allCostumes [i].id;
+				else
+					ids = ids + "," + allCostumes [i].id;
+				first = false;
+			}
 		}
-		return string.Join (",", ids);
+		return ids;
 	}
 }

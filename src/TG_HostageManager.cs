@@ -55,13 +55,20 @@ public class TG_HostageManager : MonoBehaviour
 
 	public string FindUnlockedHostageToString ()
 	{
-		List<string> ids = new List<string> ();
+		string ids = "";
+		bool first = true;
 		int count = allHostages.Count;
 		for (int i = 0; i < count; i++)
 		{
 			if (!allHostages [i].isLocked)
-				ids.Add (allHostages [i].id);
+			{
+				if (first)
+					ids = "" + allHostages [i].id;
+				else
+					ids = ids + "," + allHostages [i].id;
+				first = false;
+			}
 		}
-		return string.Join (",", ids);
+		return ids;
 	}
 }
