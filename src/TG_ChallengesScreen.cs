@@ -37,10 +37,7 @@ public class TG_ChallengesScreen : MonoBehaviour
 
 		GetComponent<TG_UIAnimations> ().FadeIn ();
 		for (int i = 0; i < challengeItems.Length; i++)
-		{
-			challengeItems [i].index = i;
 			GetChallengeNext (i);
-		}
 
 		busy = true;
 		DOVirtual.DelayedCall (0.5f, PayFirst, true);

@@ -310,7 +310,6 @@ public class TG_PlayerManager : MonoBehaviour
 			sm.playHorseBoingSound ();
 			break;
 		case 4:
-			shootDrone.charControl = hero;
 			shootDrone.Show ();
 			sm.playPowerUpSound ();
 			break;
