@@ -60,9 +60,8 @@ public class TG_CharacterController : MonoBehaviour
 	{
 		costume = newCostume;
 		TG_HeroSelection look = costume != null && costume.costumeSelectionPrefab != null ? costume.costumeSelectionPrefab.GetComponent<TG_HeroSelection> () : null;
-		SpriteRenderer sr = GetComponent<SpriteRenderer> ();
-		if (look != null && look.character != null && sr != null && look.character.GetComponent<SpriteRenderer> () != null)
-			sr.sprite = look.character.GetComponent<SpriteRenderer> ().sprite;
+		if (look != null && look.character != null && body != null && look.character.GetComponent<SpriteRenderer> () != null)
+			body.sprite = look.character.GetComponent<SpriteRenderer> ().sprite;
 	}
 
 	void Update ()
