@@ -302,6 +302,25 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void AFoeTheDroneShootsFliesOffPastTheNextBulletsAndTheCrateBehindItIsShot ()
+	{
+		using var play = Run ();
+		Hero.hSpeed = Hero.hSpeedMax;
+		PM.powerUpPicked = 4;
+		PM.GivePowerUp ();
+		TG_EnemyController foe = Ahead (FoePrefab, 5f).GetComponent<TG_EnemyController> ();
+		TG_ObstacleController crate = Ahead (CratePrefab, 17f).GetComponent<TG_ObstacleController> ();
+		play.Do ("wait 0.03\nclick TapJump");	//	the next bullets rise with the hero into the foe's way up
+		float start = foe.transform.position.y, top = start;
+		for (int f = 0; f < 60; f++, top = Mathf.Max (top, foe.transform.position.y))
+			Host.Step ();
+		Assert.True (top > start + 5f, "the foe rose " + (top - start));
+		play.Do ("wait 1");
+		Assert.True (crate.dead);
+		Assert.False (Hero.dead || Hero.invincible);
+	}
+
+	[Fact]
 	public void AHitLeaderIsSavedByTheShieldThenTheExtraLifeThenAFollowerLeadsOnAndARideIsLostInstead ()
 	{
 		using var play = new Play ();

@@ -20,7 +20,9 @@ public class RunTests
 		using var play = new Play ();
 		play.Do ("wait 2");
 		play.TutorialOff ();
-		Assert.Contains ("screens: MainMenuBar, InGameMenuBar", play.Do ("wait 1\nshow"));
+		string menu = play.Do ("wait 1\nshow");
+		Assert.Contains ("screens: MainMenuBar, InGameMenuBar", menu);
+		Assert.DoesNotContain ("PauseButton", menu);	//	the bar comes in at the first tap
 		Assert.Equal (0f, St.distanceCurrent);
 
 		//	a piece comes in when a row gets a child or one of its children jumps ahead (pooled and reused)
@@ -50,6 +52,7 @@ public class RunTests
 		string running = play.Do ("show");
 		Assert.DoesNotContain ("MainMenuBar", running.Split ('\n') [1]);
 		Assert.Contains ("InGameMenuBar: \"" + (int)St.distanceCurrent + " m\"", running);
+		Assert.Contains ("PauseButton", running);
 		float early = St.distanceCurrent;
 		Assert.True (early > 1f, "distance " + early);
 
@@ -167,12 +170,16 @@ public class RunTests
 	}
 
 	//	one run from the menu: started with a tap, given coins, ended by the leader dropped below the
-	//	screen after dropAfter seconds, and the result screen counted up
+	//	screen after dropAfter seconds, and the result screen counted up (its buttons taking no click before)
 	static (int distance, int coins) Run (Play play, float dropAfter, int coins = 0)
 	{
 		play.Do ("click TapJump\nwait " + dropAfter);
 		St.coinCurrent += coins;
 		Hero.transform.position = new Vector3 (Hero.transform.position.x, -40f, 0f);
+		int results = play.Log.Count (l => l == "[screen] ResultScreen shown");
+		for (int f = 0; f < 300 && play.Log.Count (l => l == "[screen] ResultScreen shown") == results; f++)
+			Host.Step ();
+		Assert.Contains ("not clickable", play.Do ("click ResultNextButton"));	//	the buttons come in once the count-up ends
 		play.Do ("wait 5");
 		Assert.True (Hero.dead);
 		return ((int)St.distanceCurrent, St.coinCurrent);
