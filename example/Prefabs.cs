@@ -42,7 +42,6 @@ public static partial class Scenes
 			h.id = "" + i;
 			h.name = hostageData [i].name;
 			h.languageID = "Hostage_" + i;
-			h.isLocked = true;
 			h.bonusCostume = hostageData [i].costume >= 0 ? costumes [hostageData [i].costume] : null;
 			h.bonusCoin = hostageData [i].coin;
 			h.hostageSelectionPrefab = Preview ("Preview_" + hostageData [i].name);
@@ -143,7 +142,7 @@ public static partial class Scenes
 	{
 		GameObject g = Prefab (name);
 		g.AddComponent<ParticleSystem> ();
-		g.AddComponent<TG_DestroyAfterSecond> ().second = 1f;
+		g.AddComponent<TG_DestroyAfterSecond> ();
 		return g;
 	}
 
@@ -177,13 +176,6 @@ public static partial class Scenes
 	static TG_CharacterController HeroController (GameObject g, bool leader)
 	{
 		TG_CharacterController c = g.AddComponent<TG_CharacterController> ();
-		c.hSpeedMax = 12f;
-		c.hAccelerateSpeed = 6f;
-		c.vSpeed = 14f;
-		c.jumpMaxNum = 2;
-		c.attackRange = 3f;
-		c.attackTime = 0.3f;
-		c.invincibleTime = 2f;
 		c.hitMask = 1 << EnemyLayer;
 		c.leader = leader;
 		return c;
@@ -201,7 +193,6 @@ public static partial class Scenes
 		e.fxHitPrefab = fxHit;
 		e.fxHitPos = Go ("FxHitPos", g.transform, 0.5f, 0.5f).transform;
 		e.groundMask = 1 << Ground;
-		e.deadAfterXSec = 2f;
 		return g;
 	}
 
@@ -212,7 +203,6 @@ public static partial class Scenes
 		//	a barrel: the root rolls its body at the hero once the pusher's animation event says so
 		barrel = Prefab ("Barrel");
 		TG_Barrel tb = barrel.AddComponent<TG_Barrel> ();
-		tb.rollSpeed = 10f;
 		GameObject bb = Go ("BarrelBody", barrel.transform);
 		bb.tag = "Barrel";
 		bb.layer = EnemyLayer;
@@ -224,7 +214,6 @@ public static partial class Scenes
 		br.barrelScript = tb;
 		br.fxHitPrefab = fxHit;
 		br.fxHitPos = bb.transform;
-		br.deadAfterXSec = 2f;
 		tb.body = br;
 
 		barrelPusher = FoeBody ("BarrelPusher", typeof (TG_EnemyPushBarrel));
@@ -259,7 +248,6 @@ public static partial class Scenes
 		//	the hero's pivot is its middle: the box hangs under the missile, at the height it aims at (1.3 over the hero)
 		Box (missile, 1.5f, 0.5f, 1f).center = new Vector3 (0f, -0.9f, 0f);
 		TG_Missile m = missile.AddComponent<TG_Missile> ();
-		m.speed = 20f;
 		m.fxHitPrefab = fxHit;
 		m.fxHitPos = missile.transform;
 
@@ -280,7 +268,6 @@ public static partial class Scenes
 		o.fxHitPrefab = fxHit;
 		o.fxHitPos = Go ("FxHitPos", g.transform, 0f, h * 0.5f).transform;
 		o.groundMask = 1 << Ground;
-		o.deadAfterXSec = 2f;
 		return g;
 	}
 
@@ -312,7 +299,6 @@ public static partial class Scenes
 		theme = t.AddComponent<TG_Theme> ();
 		theme.id = "0";
 		theme.name = "City";
-		theme.isActive = true;
 
 		GameObject bg = Prefab ("Background");
 		Sr (bg, 16f, 9f);

@@ -1,6 +1,6 @@
 // The "InGame" scene: camera and parallax layers, the hero, the world's managers, TG_StaticVars, the UI
 // canvas (SceneUI.cs), TG_Initializer and the ground creator. Built inactive, then woken in an order that
-// meets each Awake and Start (see notes/WIRING.md).
+// meets each Awake and Start.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,9 +20,7 @@ public static partial class Scenes
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3 (0f, 0f, -10f);
 		cam.AddComponent<Camera> ().orthographicSize = 10f;
-		TG_CameraFollowTarget follow = cam.AddComponent<TG_CameraFollowTarget> ();
-		follow.zoomSize = 0.6f;
-		follow.zoomSpeed = 2f;
+		cam.AddComponent<TG_CameraFollowTarget> ();
 		GameObject backgroundParent = Go ("CanvasBackgroundParent", cam.transform, 0f, 0f, 70f);
 		var layers = new List<GameObject> ();
 		GameObject Layer<T> (string name, float x, float y, float z, int minCount, float speed) where T : TG_CreateAnotherOnTheEnd
@@ -63,16 +61,13 @@ public static partial class Scenes
 		Transform m = managers.transform;
 		TG_ObjectPooler pooler = Go ("ObjectPooler", m).AddComponent<TG_ObjectPooler> ();
 		pooler.poolerParent = pool;
-		pooler.maxSize = 500;
 		Go ("ThemeManager", m).AddComponent<TG_ThemeManager> ().allThemePrefabs = new List<TG_Theme> { theme };
 		TG_EnemyManager em = Go ("EnemyManager", m).AddComponent<TG_EnemyManager> ();
-		em.minEnemy = 0;
 		em.maxEnemy = 3;
 		em.enemyPrefabs = new List<GameObject> { foe };
 		em.enemySkiesPrefabs = new List<GameObject> { flyingFoe };
 		em.enemyBarrelPrefabs = new List<GameObject> { barrelPusher };
 		TG_ObstacleManager om = Go ("ObstacleManager", m).AddComponent<TG_ObstacleManager> ();
-		om.minTotal = 0;
 		om.maxTotal = 2;
 		om.prefabs = new List<GameObject> (theme.obstaclePrefabs);
 		om.prefabsAir = new List<GameObject> ();
@@ -81,10 +76,6 @@ public static partial class Scenes
 		mm.prefabSign = missileSign;
 		TG_PlayerManager pm = Go ("PlayerManager", m).AddComponent<TG_PlayerManager> ();
 		pm.heroPrefab = follower;
-		pm.maxHeroes = 5;
-		pm.enemiesPerHero = 5;
-		pm.heroSpacing = 1.5f;
-		pm.powerUpDuration = 10f;
 		Transform h = hero.transform;
 		pm.bikeObject = h.Find ("Bike").gameObject;
 		pm.planeObject = h.Find ("Plane").gameObject;
@@ -111,7 +102,6 @@ public static partial class Scenes
 		sv.textPrefab = letter;
 		sv.textsCollect = new List<string> { "RUN", "HERO", "JUMP", "COINS", "ROOFS" };
 		sv.createTextEvery = 60f;
-		sv.textChanceAppears = 50f;
 		sv.coinPrefab = coin;
 		sv.powerupPrefab = powerUp;
 		sv.coinLayoutPrefabs = new List<GameObject> (coinLayouts);
@@ -122,15 +112,12 @@ public static partial class Scenes
 		sv.particlePow = new List<GameObject> (pows);
 		sv.layerMaskUI = 1 << 5;
 		sv.layerMaskGround = sv.layerFloor = 1 << Ground;
-		sv.tutorialOn = true;
-		sv.savedTimeBeforePowerUp = 1f;
-		//	the roofs, in world units (notes/WIRING.md); difficulty rises every 100 m
+		//	the roofs, in world units
 		sv.groundInitYViewPort = 0.3f;
-		sv.increaseDifficultyEvery = 100f;
 		sv.groundDistanceMin = 25f; sv.groundDistanceMax = 45f; sv.diffGroundDistDecreaseBy = 0.5f; sv.diffGroundDistMin = 15f; sv.diffGroundDistRangeMax = 15f;
 		sv.groundGapRangeMin = 2f; sv.groundGapRangeMax = 5f; sv.diffGroundGapIncreaseBy = 0.1f; sv.diffGroundGapMax = 7f; sv.diffGroundGapRangeMax = 3f;
-		sv.groundHeightDiffMin = 0f; sv.groundHeightDiffMax = 2f; sv.diffHeightDiffIncreaseBy = 0.05f; sv.diffHeightDiffMax = 2.5f; sv.diffHeightDiffRangeMax = 2f;
-		sv.insideBuildingAppearsEveryMin = 20f; sv.insideBuildingAppearsEveryMax = 30f; sv.diffInsideBuildingAppearsDecreaseBy = 0.5f;
+		sv.groundHeightDiffMax = 2f; sv.diffHeightDiffIncreaseBy = 0.05f; sv.diffHeightDiffMax = 2.5f; sv.diffHeightDiffRangeMax = 2f;
+		sv.diffInsideBuildingAppearsDecreaseBy = 0.5f;
 		sv.diffInsideBuildingAppearsMin = 10f; sv.diffInsideBuildingAppearsRangeMax = 5f;
 		sv.cloudSpeedMin = 0.5f; sv.cloudSpeedMax = 2f; sv.cloudYMin = 4f; sv.cloudYMax = 9f;
 		//	hazards come later in the run
@@ -144,7 +131,7 @@ public static partial class Scenes
 		GameObject grounds = Root ("Grounds");
 		TG_CreateGrounds cg = grounds.AddComponent<TG_CreateGrounds> ();
 		cg.player = hero;
-		grounds.AddComponent<TG_BuildingCreator> ().insideHeight = 7f;
+		grounds.AddComponent<TG_BuildingCreator> ();
 		grounds.AddComponent<TG_EnemyCreator> ();
 		grounds.AddComponent<TG_ObstacleCreator> ();
 		sv.GroundParent = grounds;
@@ -186,8 +173,6 @@ public static partial class Scenes
 		sd.bulletOut = Go ("BulletOut", shoot.transform, 1f, 1f).transform;
 		sd.drone = shoot.AddComponent<Animator> ();
 		sd.charControl = c;
-		sd.bulletSpeed = 20f;
-		sd.shootDelay = 0.1f;
 
 		GameObject plane = Go ("PlanePower", h);
 		TG_ParticlePlane pp = plane.AddComponent<TG_ParticlePlane> ();

@@ -28,15 +28,13 @@ public static partial class Scenes
 		managers.AddComponent<TG_DontDestroy> ();
 		Transform m = managers.transform;
 
-		Go ("Statistic", m).AddComponent<TG_Statistic> ().destinationInitial = 100f;
+		Go ("Statistic", m).AddComponent<TG_Statistic> ();
 
 		TG_GameManager gm = Go ("GameManager", m).AddComponent<TG_GameManager> ();
 		gm.currency = "coin";
 		gm.inGameScene = InGame;
 
-		TG_LanguageManager lm = Go ("LanguageManager", m).AddComponent<TG_LanguageManager> ();
-		lm.languageID = "English";
-		lm.translationsFile = "Localization.csv";
+		Go ("LanguageManager", m).AddComponent<TG_LanguageManager> ();
 
 		Go ("CostumeManager", m).AddComponent<TG_CostumeManager> ().allCostumes = new List<TG_Costume> (costumes);
 		Go ("HostageManager", m).AddComponent<TG_HostageManager> ().allHostages = new List<TG_Hostage> (hostages);
@@ -57,16 +55,12 @@ public static partial class Scenes
 		Set (fb, "description", "");
 
 		TG_MobileManager mm = Go ("MobileManager", m).AddComponent<TG_MobileManager> ();
-		mm.version = "1.0.0";
 		mm.androidURL = fb.googlePlayUrl;
 		mm.androidLeaderBoardID = Host.Leaderboard;
 		mm.basePhpUrl = server;
 		mm.rateCounterUntilShowsUp = 5;
 
-		TG_AdsManager ads = Go ("AdsManager", m).AddComponent<TG_AdsManager> ();
-		ads.rewardedDelay = 30f;
-		ads.deadDelay = 3;
-		Set (ads, "interstitalDelay", 90f);
+		Go ("AdsManager", m).AddComponent<TG_AdsManager> ().deadDelay = 3;
 
 		//	the connection check asks the game server stand-in, never an outside address
 		Go ("TestConnection", m).AddComponent<TG_TestConnection> ().testUrl = server + "/GetShareImages.php";
@@ -177,6 +171,5 @@ public static partial class Scenes
 		s.musicSnapShot = s.audioMixer.FindSnapshot ("Music");
 		s.menuMusicSnapShot = s.audioMixer.FindSnapshot ("MenuMusic");
 		s.fullSnapShot = s.audioMixer.FindSnapshot ("Full");
-		s.isSoundOn = true;
 	}
 }

@@ -374,7 +374,6 @@ public static partial class Scenes
 		Transform t = g.transform;
 		Txt (t, "Title", "Free gift", "Result_FreeGift");
 		s.bonusCoins = new List<int> { 50, 100, 150, 200 };
-		s.giftHours = 6f;
 		s.bonusCoinText = Txt (t, "BonusCoin", "");
 		s.coinText = Txt (t, "Wallet", "0");
 		s.coinObject = (RectTransform)Ui ("CoinObject", t, false).transform;
@@ -391,7 +390,6 @@ public static partial class Scenes
 		TG_GatchaScreen s = g.AddComponent<TG_GatchaScreen> ();
 		Anim (g);
 		Transform t = g.transform;
-		s.price = 500;
 		s.coinText = Txt (t, "Wallet", "0");
 		s.heroPlaceHolder = (RectTransform)Ui ("HeroPlaceHolder", t, true, false).transform;
 		s.heroName = Txt (t, "HeroName", "");
@@ -428,9 +426,6 @@ public static partial class Scenes
 		s.freedText = Txt (t, "Freed", "0/4");
 		s.back = Btn (t, "HostageBackButton", "Back", true, "UI_Back");
 		s.heroLayerOrder = 10;
-		s.previewScale = 100f;
-		s.columns = 4;
-		s.spacing = new Vector2 (150f, 150f);
 		return s;
 	}
 
