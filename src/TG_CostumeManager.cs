@@ -55,17 +55,14 @@ public class TG_CostumeManager : MonoBehaviour
 	public string FindUnlockedCustomeToString ()
 	{
 		string ids = "";
-		bool first = true;
 		int count = allCostumes.Count;
 		for (int i = 0; i < count; i++)
 		{
 			if (!allCostumes [i].isLocked)
 			{
-				if (first)
-					ids = "" + allCostumes [i].id;
-				else
-					ids = ids + "," + allCostumes [i].id;
-				first = false;
+				if (ids != "")
+					ids = ids + ",";
+				ids = ids + allCostumes [i].id;
 			}
 		}
 		return ids;

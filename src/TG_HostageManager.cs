@@ -56,17 +56,14 @@ public class TG_HostageManager : MonoBehaviour
 	public string FindUnlockedHostageToString ()
 	{
 		string ids = "";
-		bool first = true;
 		int count = allHostages.Count;
 		for (int i = 0; i < count; i++)
 		{
 			if (!allHostages [i].isLocked)
 			{
-				if (first)
-					ids = "" + allHostages [i].id;
-				else
-					ids = ids + "," + allHostages [i].id;
-				first = false;
+				if (ids != "")
+					ids = ids + ",";
+				ids = ids + allHostages [i].id;
 			}
 		}
 		return ids;
