@@ -1,5 +1,5 @@
-// Stand-in for DOTween's DOTweenAnimation component: one tween set up in the scene (id, duration, delay,
-// ease, loops, the kind of target and its end value, an onComplete event). autoPlay ones start on Start;
+// Stand-in for DOTween's DOTweenAnimation component: one tween set up in the scene (id, duration, the kind
+// of target, Scale or Fade, and its end value, an onComplete event). autoPlay ones start on Start;
 // the *ById calls act on every DOTweenAnimation with that id on the same GameObject.
 using System;
 using UnityEngine;
@@ -8,22 +8,17 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-	public enum DOTweenAnimationType { Move, LocalMove, Scale, Color, Fade }
+	public enum DOTweenAnimationType { Scale, Fade }
 
 	public class DOTweenAnimation : MonoBehaviour
 	{
 		public string id = "";
 		public DOTweenAnimationType animationType;
 		public float duration = 1f;
-		public float delay;
-		public Ease easeType = Ease.OutQuad;
-		public int loops = 1;
-		public LoopType loopType;
 		public bool isIndependentUpdate;
 		public bool autoPlay = true;
 		public float endValueFloat;                 // Fade: the alpha of the Graphic (Image, Text) on this GameObject
-		public Vector3 endValueV3;                  // Move, LocalMove, Scale
-		public Color endValueColor = Color.white;   // Color: of the Graphic on this GameObject
+		public Vector3 endValueV3;                  // Scale
 		public UnityEvent onComplete = new UnityEvent();
 
 		Tween tween; // made on first play, kept after it completes so it can restart or play backwards
@@ -32,18 +27,10 @@ namespace DG.Tweening
 
 		Tween Create()
 		{
-			Tweener t;
-			switch (animationType)
-			{
-				case DOTweenAnimationType.Move: t = transform.DOMove(endValueV3, duration); break;
-				case DOTweenAnimationType.LocalMove: t = transform.DOLocalMove(endValueV3, duration); break;
-				case DOTweenAnimationType.Scale: t = transform.DOScale(endValueV3, duration); break;
-				case DOTweenAnimationType.Color: t = GetComponent<Graphic>().DOColor(endValueColor, duration); break;
-				default: t = GetComponent<Graphic>().DOFade(endValueFloat, duration); break;
-			}
+			Tweener t = animationType == DOTweenAnimationType.Scale ? transform.DOScale(endValueV3, duration) : GetComponent<Graphic>().DOFade(endValueFloat, duration);
 			t.target = this;
 			t.autoKill = false;
-			return t.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetUpdate(isIndependentUpdate).OnComplete(() => onComplete?.Invoke());
+			return t.SetUpdate(isIndependentUpdate).OnComplete(() => onComplete?.Invoke());
 		}
 
 		bool Live => tween != null && !tween.killed;
