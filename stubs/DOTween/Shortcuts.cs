@@ -18,12 +18,6 @@ namespace DG.Tweening
 			return Tweens.Make(t, duration, () => s = t.localScale, p => t.localScale = L(s, endValue, p));
 		}
 
-		public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
-		{
-			Vector3 s = default;
-			return Tweens.Make(t, duration, () => s = t.position, p => t.position = L(s, endValue, p));
-		}
-
 		public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
 		{
 			Vector3 s = default;
