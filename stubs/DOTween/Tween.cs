@@ -12,14 +12,14 @@ namespace DG.Tweening
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack, OutBounce }
+	public enum Ease { OutQuad, InBack, OutBack, OutBounce }
 	public enum LoopType { Restart, Yoyo }
 	public enum RotateMode { Fast, LocalAxisAdd }
 
 	public class Tween
 	{
 		internal float duration, delay, delayLeft, position; // position: time played over all loops
-		internal int loops = 1;                              // -1: forever
+		internal int loops = 1;
 		internal LoopType loopType;
 		internal Ease ease = Ease.OutQuad;
 		internal bool independent, paused, backwards, started, complete, killed, autoKill = true;
@@ -34,7 +34,7 @@ namespace DG.Tweening
 			if (complete && !this.complete)
 			{
 				if (!started) { started = true; startup?.Invoke(); }
-				position = duration * Math.Max(loops, 1);
+				position = duration * loops;
 				Finish();
 			}
 			killed = true;
@@ -64,8 +64,7 @@ namespace DG.Tweening
 			if (!started) { started = true; startup?.Invoke(); }
 			position += dt;
 			float total = duration * loops;
-			if (loops < 0 && duration > 0f) position %= 2f * duration;
-			if (loops >= 0 && position >= total - 1e-4f) { position = total; Finish(); return; }
+			if (position >= total - 1e-4f) { position = total; Finish(); return; }
 			apply?.Invoke(Eval());
 			onUpdate?.Invoke();
 		}
@@ -85,10 +84,10 @@ namespace DG.Tweening
 			if (duration > 0f)
 			{
 				loop = (int)(position / duration);
-				if (loops > 0 && loop >= loops) loop = loops - 1;
+				if (loop >= loops) loop = loops - 1;
 				t = Math.Clamp((position - loop * duration) / duration, 0f, 1f);
 			}
-			else if (loops > 0) loop = loops - 1;
+			else loop = loops - 1;
 			if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1f - t;
 			return Eased(ease, t);
 		}
@@ -98,9 +97,6 @@ namespace DG.Tweening
 			const float s = 1.70158f;
 			switch (e)
 			{
-				case Ease.Linear: return t;
-				case Ease.InQuad: return t * t;
-				case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
 				case Ease.InBack: return t * t * ((s + 1f) * t - s);
 				case Ease.OutBack: t -= 1f; return t * t * ((s + 1f) * t + s) + 1f;
 				case Ease.OutBounce:
@@ -172,9 +168,9 @@ namespace DG.Tweening
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = t.delayLeft = delay; return t; }
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independent = isIndependentUpdate; return t; }
-		public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
 		{
-			t.loops = loops < 0 ? -1 : Math.Max(loops, 1);
+			t.loops = loops;
 			t.loopType = loopType;
 			return t;
 		}
