@@ -6,13 +6,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
+    public enum ForceMode { Impulse = 1 }
 
     [System.Flags]
     public enum RigidbodyConstraints
     {
-        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotation = 112
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotation = 112
     }
 
     [System.Serializable]
@@ -45,14 +44,11 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
         public RigidbodyConstraints constraints { get; set; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += Change(torque, mode); }
-        Vector3 Change(Vector3 f, ForceMode mode) =>
-            mode == ForceMode.Force ? f / mass * Time.deltaTime : mode == ForceMode.Acceleration ? f * Time.deltaTime : mode == ForceMode.Impulse ? f / mass : f;
+        public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) angularVelocity += torque; } // an Impulse on a body of mass 1
         internal override void Added() => Physics.bodies.Add(this);
         internal override void Removed() => Physics.bodies.Remove(this);
     }
@@ -114,10 +110,6 @@ namespace UnityEngine
                 if (rb.isKinematic || rb.destroyed || !rb.go.Live) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 Vector3 d = rb.velocity * dt;
-                RigidbodyConstraints k = rb.constraints;
-                if ((k & RigidbodyConstraints.FreezePositionX) != 0) d.x = 0f;
-                if ((k & RigidbodyConstraints.FreezePositionY) != 0) d.y = 0f;
-                if ((k & RigidbodyConstraints.FreezePositionZ) != 0) d.z = 0f;
                 rb.transform.position += d;
                 foreach (var x in live)
                     if (x.rb == rb && !x.c.isTrigger)
