@@ -15,7 +15,6 @@ namespace GameServer
 {
 	public class ServerSettings
 	{
-		public int Port;                 // 0: a free port
 		public string CurrentVersion;    // null: UpdateToNewVersionAndroid answers "none"
 		public string UpdateText = "";
 		public bool ForceUpdate;
@@ -36,17 +35,13 @@ namespace GameServer
 
 		public string BaseUrl { get; }
 
-		public Server(ServerSettings settings = null)
+		public Server(ServerSettings settings)
 		{
-			this.settings = settings ?? new ServerSettings();
-			int port = this.settings.Port;
-			if (port == 0)
-			{
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-			}
+			this.settings = settings;
+			var probe = new TcpListener(IPAddress.Loopback, 0); // a free port: test runs side by side each get their own
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
 			BaseUrl = "http://127.0.0.1:" + port;
 			listener.Prefixes.Add(BaseUrl + "/");
 			listener.Start();
