@@ -15,7 +15,7 @@ namespace GameServer
 {
 	public class ServerSettings
 	{
-		public string CurrentVersion;    // null: UpdateToNewVersionAndroid answers "none"
+		public string CurrentVersion;
 		public string UpdateText = "";
 		public bool ForceUpdate;
 		public string LinkToUpdate = "";
@@ -90,7 +90,6 @@ namespace GameServer
 				case "GetSaveData.php":
 					return saves.TryGetValue(F("gamecenterID"), out var save) ? JsonSerializer.Serialize(save) : "none";
 				case "UpdateToNewVersionAndroid.php":
-					if (settings.CurrentVersion == null) return "none";
 					return JsonSerializer.Serialize(new Dictionary<string, object> {
 						{ "updateText", settings.UpdateText }, { "currentVersion", settings.CurrentVersion },
 						{ "forceUpdate", settings.ForceUpdate }, { "linkToUpdate", settings.LinkToUpdate } });
