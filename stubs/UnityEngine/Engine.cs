@@ -362,8 +362,8 @@ namespace UnityEngine
 
         // Host: the key is down on the next frame and up on the frame after.
         public static void PressKey(KeyCode key) => queued.Add(key);
-        // Host: one touch, phase Began for one frame (mouse button 0 goes down with it).
-        public static void Touch() { touchesQueued++; queued.Add(KeyCode.Mouse0); }
+        // Host: one touch, phase Began for one frame.
+        public static void Touch() => touchesQueued++;
 
         internal static void Roll()
         {
@@ -421,16 +421,7 @@ namespace UnityEngine
         public static void LogException(System.Exception exception) => Log("Exception: " + exception);
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt, Menu = 319,
-        Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { Escape = 27, Z = 122, Home = 278, F11 = 292 } // the keys the game reads
 }
 
 namespace UnityEngine.SceneManagement
