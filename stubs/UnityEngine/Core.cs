@@ -27,11 +27,9 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (!obj || obj.doomed) return;
-            if (t > 0f) { Engine.destroyTimers.Add((obj, Engine.time + t)); return; }
             obj.doomed = true;
             Engine.destroyQueue.Add(obj);
         }

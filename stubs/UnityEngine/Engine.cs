@@ -25,7 +25,6 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> active = new List<MonoBehaviour>();   // enabled behaviours of live objects
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        internal static readonly List<(Object obj, double at)> destroyTimers = new List<(Object, double)>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(Animator anim, string method, double at)> animEvents = new List<(Animator, string, double)>();
@@ -94,7 +93,7 @@ namespace UnityEngine
                 foreach (Component c in g.comps) { c.Removed(); c.destroyed = true; if (c is MonoBehaviour mb) mb.on = false; }
                 g.destroyed = true;
             }
-            objects.Clear(); active.Clear(); pendingStart.Clear(); destroyQueue.Clear(); destroyTimers.Clear();
+            objects.Clear(); active.Clear(); pendingStart.Clear(); destroyQueue.Clear();
             invokes.Clear(); coroutines.Clear(); animEvents.Clear(); scenes.Clear(); sceneNames.Clear();
             pendingScene = null; sceneName = ""; sceneIndex = -1; frameCount = 0; executionOrder.Clear();
             time = unscaledTime = 0; timeScale = 1f; deltaTime = unscaledDeltaTime = 0f;
@@ -246,7 +245,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed) Send(mb, name, args.Length == 0 ? null : args);
         }
 
-        // ---- Invoke, delayed Destroy, coroutines
+        // ---- Invoke, coroutines
         static void RunTimers()
         {
             foreach (Invocation inv in invokes.FindAll(i => time >= i.at - 1e-6))
@@ -259,7 +258,6 @@ namespace UnityEngine
                 if (m == null) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
                 else Call(inv.owner, m, null);
             }
-            foreach (var d in destroyTimers.FindAll(d => time >= d.at - 1e-6)) { destroyTimers.Remove(d); Object.Destroy(d.obj); }
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
