@@ -289,17 +289,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (GameObject r in Engine.objects)
-                    if (r.tr.par == null && r.name == parts[0] && r.Live)
-                    {
-                        Transform t = r.tr.Find(parts[1]);
-                        if (t != null && t.go.Live) return t.go;
-                    }
-                return null;
-            }
             foreach (GameObject g in Engine.objects) if (g.name == name && g.Live) return g;
             return null;
         }

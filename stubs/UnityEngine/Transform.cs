@@ -44,15 +44,8 @@ namespace UnityEngine
 
         public Transform Find(string n)
         {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform found = null;
-                foreach (Transform k in t.kids) if (k.go.name == part) { found = k; break; }
-                if (found == null) return null;
-                t = found;
-            }
-            return t;
+            foreach (Transform k in kids) if (k.go.name == n) return k;
+            return null;
         }
 
         public void SetParent(Transform p) => SetParent(p, true);
