@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: plain physics. Rigidbodies integrate velocity and gravity once a frame;
 // a body's solid box entering a static solid box (no rigidbody) is pushed back out (to the side it came
 // from, else along the axis of least x/y penetration) and stops on that axis; overlapping pairs with a
-// rigidbody get OnCollisionEnter or OnTriggerEnter/Stay/Exit. Boxes are axis-aligned world boxes.
+// rigidbody get OnCollisionEnter or OnTriggerEnter/Stay. Boxes are axis-aligned world boxes.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -165,15 +165,12 @@ namespace UnityEngine
                 }
             }
             var before = new HashSet<(Collider, Collider)>(touching);
-            var after = new HashSet<(Collider, Collider)>(now);
             foreach (var p in now)
             {
                 bool trigger = p.a.isTrigger || p.b.isTrigger;
                 if (!before.Contains(p)) { if (trigger) Trigger(p, "OnTriggerEnter"); else Collide(p.a, p.b); }
                 else if (trigger) Trigger(p, "OnTriggerStay");
             }
-            foreach (var p in touching)
-                if (!after.Contains(p) && (p.a.isTrigger || p.b.isTrigger) && Live(p.a) && Live(p.b)) Trigger(p, "OnTriggerExit");
             touching = now;
         }
 
