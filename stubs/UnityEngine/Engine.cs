@@ -205,7 +205,7 @@ namespace UnityEngine
             if (methods.TryGetValue(key, out MethodInfo m)) return m;
             for (System.Type t = type; t != null && m == null; t = t.BaseType)
                 foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (mi.Name == name && !mi.IsGenericMethodDefinition && (argc < 0 || mi.GetParameters().Length == argc)) { m = mi; break; }
+                    if (mi.Name == name && !mi.IsGenericMethodDefinition && mi.GetParameters().Length == argc) { m = mi; break; }
             return methods[key] = m;
         }
 
@@ -310,7 +310,6 @@ namespace UnityEngine
             object w = c.wait;
             if (w is WaitForEndOfFrame || c.frame >= frameCount) return false;
             if (w is WaitForSeconds) return time >= c.until - 1e-6;
-            if (w is Coroutine inner) return inner.done;
             if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return true;
         }
