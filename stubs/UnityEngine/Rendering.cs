@@ -125,17 +125,19 @@ namespace UnityEngine
                 if (eventParameters[i] == parameter) Engine.animEvents.Add((this, eventMethods[i], Engine.time + eventTimes[i]));
         }
         public void SetTrigger(string name) { parameters[name] = true; Fire(name); }
-        public void SetBool(string name, bool value) { bool was = GetBool(name); parameters[name] = value; if (value && !was) Fire(name); }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
+        public void SetBool(string name, bool value)
+        {
+            bool was = parameters.TryGetValue(name, out object v) && v is bool b && b;
+            parameters[name] = value;
+            if (value && !was) Fire(name);
+        }
     }
 
     public class AudioClip : Object
     {
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+        public float length { get; private set; }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+            new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
     // No sound: a source is playing from Play until Stop, or until its clip's length has passed (unless loop).

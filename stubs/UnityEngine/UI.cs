@@ -76,9 +76,7 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float val;
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
-        public float value { get => val; set => val = Mathf.Clamp(value, minValue, maxValue); }
+        public float value { get => val; set => val = Mathf.Clamp01(value); } // Unity's default range, 0 to 1
     }
 }
 
