@@ -29,7 +29,7 @@ namespace Facebook.Unity
 	class Result : ILoginResult, IGraphResult, IShareResult, IAppInviteResult
 	{
 		public string Error { get; set; }
-		public bool Cancelled { get; set; }
+		public bool Cancelled { get; }
 		public string RawResult { get; set; }
 		public Texture2D Texture { get; set; }
 	}
@@ -46,13 +46,12 @@ namespace Facebook.Unity
 		static string userId, userName;
 		static FB() => Engine.ResetHook += () =>
 		{
-			userId = userName = null; TestFriends = new List<(string id, string name)>(); PostedScores.Clear();
+			userId = userName = null; TestFriends = new List<(string id, string name)>();
 			IsInitialized = false; AccessToken.CurrentAccessToken = null;
 		};
 		public static List<(string id, string name)> TestFriends = new List<(string id, string name)>(); // host-only
-		public static readonly Dictionary<string, string> PostedScores = new Dictionary<string, string>(); // host-only read: user id -> "me/scores" score
 
-		// host-only: the user a login signs in (null id: logins are cancelled)
+		// host-only: the user a login signs in
 		public static void TestUser(string id, string name) { userId = id; userName = name; }
 
 		public static bool IsInitialized { get; private set; }
@@ -74,14 +73,9 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback = null)
 		{
-			var r = new Result();
-			if (userId == null) { r.Cancelled = true; r.RawResult = "{\"cancelled\":true}"; Debug.Log("FB: login cancelled"); }
-			else
-			{
-				AccessToken.CurrentAccessToken = new AccessToken { UserId = userId, Permissions = (permissions ?? new string[0]).ToList() };
-				r.RawResult = Facebook.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "user_id", userId }, { "permissions", string.Join(",", AccessToken.CurrentAccessToken.Permissions) } });
-				Debug.Log("FB: logged in " + userName);
-			}
+			AccessToken.CurrentAccessToken = new AccessToken { UserId = userId, Permissions = permissions.ToList() };
+			var r = new Result { RawResult = Facebook.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "user_id", userId }, { "permissions", string.Join(",", permissions) } }) };
+			Debug.Log("FB: logged in " + userName);
 			Later<ILoginResult>(callback, r);
 		}
 
@@ -104,20 +98,17 @@ namespace Facebook.Unity
 				r.RawResult = Facebook.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "id", userId }, { "name", userName } });
 			else if (path == "me/friends" && method == HttpMethod.GET)
 			{
-				var friends = TestFriends.Take(args.ContainsKey("limit") ? Arg("limit") : TestFriends.Count)
+				var friends = TestFriends.Take(Arg("limit"))
 					.Select(f => (object)new Dictionary<string, object> { { "id", f.id }, { "name", f.name } }).ToList();
 				r.RawResult = Facebook.MiniJSON.Json.Serialize(new Dictionary<string, object> { { "data", friends } });
 			}
 			else if (path.EndsWith("/picture") && method == HttpMethod.GET)
 			{
-				r.Texture = new Texture2D(Math.Max(Arg("width"), 1), Math.Max(Arg("height"), 1));
+				r.Texture = new Texture2D(Arg("width"), Arg("height"));
 				r.RawResult = "";
 			}
-			else if (path == "me/scores" && method == HttpMethod.POST && formData != null && formData.TryGetValue("score", out string score))
-			{
-				PostedScores[userId] = score;
+			else if (path == "me/scores" && method == HttpMethod.POST && formData != null && formData.ContainsKey("score"))
 				r.RawResult = "{\"success\":true}";
-			}
 			else r.Error = "Unsupported request: " + method + " " + query;
 			Debug.Log("FB: API " + method + " " + query + (r.Error != null ? " -> " + r.Error : ""));
 			Later<IGraphResult>(callback, r);
