@@ -18,12 +18,7 @@ public static class Util
 		return answer != null && answer.TryGetValue("data", out object data) && data is List<object> friends ? friends : new List<object>();
 	}
 
-	public static string GetPictureURL(string facebookID, int? width = null, int? height = null, string type = null)
-	{
-		var args = new List<string>();
-		if (width != null) args.Add("width=" + width);
-		if (height != null) args.Add("height=" + height);
-		if (type != null) args.Add("type=" + type);
-		return "/" + facebookID + "/picture" + (args.Count > 0 ? "?" + string.Join("&", args) : "");
-	}
+	// The game asks for a width and a height, no type.
+	public static string GetPictureURL(string facebookID, int? width, int? height, string type) =>
+		"/" + facebookID + "/picture?width=" + width + "&height=" + height;
 }
