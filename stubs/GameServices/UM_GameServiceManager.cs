@@ -81,11 +81,11 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 		localId = localName = null; friendIds = new List<string>(); players.Clear(); boards.Clear();
 	};
 
-	// host-only: the local player Connect signs in (null id: sign-in fails) and the ids of his friends
+	// host-only: the local player Connect signs in and the ids of his friends
 	public static void TestPlayer(string id, string name, params string[] friends)
 	{
-		localId = id; localName = name; friendIds = friends?.ToList() ?? new List<string>();
-		if (id != null) players[id] = new UM_PlayerTemplate(id, name);
+		localId = id; localName = name; friendIds = friends.ToList();
+		players[id] = new UM_PlayerTemplate(id, name);
 	}
 
 	// host-only: another player's best score on a leaderboard
@@ -110,12 +110,6 @@ public class UM_GameServiceManager : SA_Singleton<UM_GameServiceManager>
 
 	public void Connect()
 	{
-		if (localId == null)
-		{
-			Debug.Log("Game services: sign-in failed (no player)");
-			Later(() => OnPlayerDisconnected?.Invoke());
-			return;
-		}
 		Player = players[localId];
 		Debug.Log("Game services: signed in " + localName);
 		Later(() => OnPlayerConnected?.Invoke());
