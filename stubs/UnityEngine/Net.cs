@@ -17,22 +17,19 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(10) };
 
-        public byte[] bytes { get; } = new byte[0];
         public string error { get; }
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
+        public string text { get; } = "";
         public override bool keepWaiting => false;
 
         public WWW(string url, WWWForm form)
         {
             try
             {
-                var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
-                if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
+                var request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) };
                 using (HttpResponseMessage response = client.Send(request))
-                using (var buffer = new System.IO.MemoryStream())
+                using (var reader = new System.IO.StreamReader(response.Content.ReadAsStream(), System.Text.Encoding.UTF8))
                 {
-                    response.Content.ReadAsStream().CopyTo(buffer);
-                    bytes = buffer.ToArray();
+                    text = reader.ReadToEnd();
                     if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }
