@@ -16,7 +16,7 @@ public static class AppsFlyer
 		Record("conversion data listener " + objectName + "." + callbackMethod + " / " + callbackFailedMethod);
 	public static void trackAppLaunch() => Record("app launch");
 	public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues) =>
-		Record("event " + eventName + " {" + string.Join(", ", (eventValues ?? new Dictionary<string, string>()).Select(p => p.Key + "=" + p.Value)) + "}");
+		Record("event " + eventName + " {" + string.Join(", ", eventValues.Select(p => p.Key + "=" + p.Value)) + "}");
 
 	static void Record(string hit)
 	{
