@@ -27,11 +27,9 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (!obj || obj.doomed) return;
-            if (t > 0f) { Engine.destroyTimers.Add((obj, Engine.time + t)); return; }
             obj.doomed = true;
             Engine.destroyQueue.Add(obj);
         }
@@ -291,17 +289,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (GameObject r in Engine.objects)
-                    if (r.tr.par == null && r.name == parts[0] && r.Live)
-                    {
-                        Transform t = r.tr.Find(parts[1]);
-                        if (t != null && t.go.Live) return t.go;
-                    }
-                return null;
-            }
             foreach (GameObject g in Engine.objects) if (g.name == name && g.Live) return g;
             return null;
         }

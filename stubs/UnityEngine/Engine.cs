@@ -25,7 +25,6 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> active = new List<MonoBehaviour>();   // enabled behaviours of live objects
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
-        internal static readonly List<(Object obj, double at)> destroyTimers = new List<(Object, double)>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(Animator anim, string method, double at)> animEvents = new List<(Animator, string, double)>();
@@ -94,7 +93,7 @@ namespace UnityEngine
                 foreach (Component c in g.comps) { c.Removed(); c.destroyed = true; if (c is MonoBehaviour mb) mb.on = false; }
                 g.destroyed = true;
             }
-            objects.Clear(); active.Clear(); pendingStart.Clear(); destroyQueue.Clear(); destroyTimers.Clear();
+            objects.Clear(); active.Clear(); pendingStart.Clear(); destroyQueue.Clear();
             invokes.Clear(); coroutines.Clear(); animEvents.Clear(); scenes.Clear(); sceneNames.Clear();
             pendingScene = null; sceneName = ""; sceneIndex = -1; frameCount = 0; executionOrder.Clear();
             time = unscaledTime = 0; timeScale = 1f; deltaTime = unscaledDeltaTime = 0f;
@@ -206,7 +205,7 @@ namespace UnityEngine
             if (methods.TryGetValue(key, out MethodInfo m)) return m;
             for (System.Type t = type; t != null && m == null; t = t.BaseType)
                 foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (mi.Name == name && !mi.IsGenericMethodDefinition && (argc < 0 || mi.GetParameters().Length == argc)) { m = mi; break; }
+                    if (mi.Name == name && !mi.IsGenericMethodDefinition && mi.GetParameters().Length == argc) { m = mi; break; }
             return methods[key] = m;
         }
 
@@ -246,7 +245,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed) Send(mb, name, args.Length == 0 ? null : args);
         }
 
-        // ---- Invoke, delayed Destroy, coroutines
+        // ---- Invoke, coroutines
         static void RunTimers()
         {
             foreach (Invocation inv in invokes.FindAll(i => time >= i.at - 1e-6))
@@ -259,7 +258,6 @@ namespace UnityEngine
                 if (m == null) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
                 else Call(inv.owner, m, null);
             }
-            foreach (var d in destroyTimers.FindAll(d => time >= d.at - 1e-6)) { destroyTimers.Remove(d); Object.Destroy(d.obj); }
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
@@ -312,7 +310,6 @@ namespace UnityEngine
             object w = c.wait;
             if (w is WaitForEndOfFrame || c.frame >= frameCount) return false;
             if (w is WaitForSeconds) return time >= c.until - 1e-6;
-            if (w is Coroutine inner) return inner.done;
             if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return true;
         }
@@ -362,8 +359,8 @@ namespace UnityEngine
 
         // Host: the key is down on the next frame and up on the frame after.
         public static void PressKey(KeyCode key) => queued.Add(key);
-        // Host: one touch, phase Began for one frame (mouse button 0 goes down with it).
-        public static void Touch() { touchesQueued++; queued.Add(KeyCode.Mouse0); }
+        // Host: one touch, phase Began for one frame.
+        public static void Touch() => touchesQueued++;
 
         internal static void Roll()
         {
@@ -421,16 +418,7 @@ namespace UnityEngine
         public static void LogException(System.Exception exception) => Log("Exception: " + exception);
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt, Menu = 319,
-        Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { Escape = 27, Z = 122, Home = 278, F11 = 292 } // the keys the game reads
 }
 
 namespace UnityEngine.SceneManagement
