@@ -72,6 +72,8 @@ public class TG_SoundManager : MonoBehaviour {
     private float sfxPunchSourceVolume = -1.0f;
     private float sfxJumpSourceVolume = -1.0f;
     private float sfxBreakGlassSourceVolume = -1.0f;
+    private float sfxLetterSourceVolume = -1.0f;
+    private float sfxMultifunctionSourceVolume = -1.0f;
     private float musicSourceVolume = -1.0f;
     private float menuMusicSourceVolume = -1.0f;
 
@@ -128,6 +130,8 @@ public class TG_SoundManager : MonoBehaviour {
             sfxPunchSourceVolume = sfxPunchSound.volume;
             sfxJumpSourceVolume = sfxJumpSound.volume;
             sfxBreakGlassSourceVolume = sfxBreakGlassSound.volume;
+            sfxLetterSourceVolume = sfxLetterSound.volume;
+            sfxMultifunctionSourceVolume = sfxMultifunction.volume;
             musicSourceVolume = musicSource.volume;
             menuMusicSourceVolume = menuMusicSource.volume;
         }
@@ -161,8 +165,8 @@ public class TG_SoundManager : MonoBehaviour {
         sfxPunchSound.volume = sfxPunchSourceVolume;
         sfxJumpSound.volume = sfxJumpSourceVolume;
         sfxBreakGlassSound.volume = sfxBreakGlassSourceVolume;
-        sfxLetterSound.volume = sfxBreakGlassSourceVolume;
-        sfxMultifunction.volume = sfxBreakGlassSourceVolume;
+        sfxLetterSound.volume = sfxLetterSourceVolume;
+        sfxMultifunction.volume = sfxMultifunctionSourceVolume;
         musicSource.volume = musicSourceVolume;
         menuMusicSource.volume = menuMusicSourceVolume;
         Debug.Log(sfxUISound.volume);

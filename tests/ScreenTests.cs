@@ -392,13 +392,13 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void Sound_OffMutesEverySource_OnGivesEachItsVolumeAndTheLetterAndMultiPurposeOnesTheBreakGlassOne ()
+	public void Sound_OffMutesEverySource_OnGivesEachItsOwnVolume ()
 	{
 		using var play = new Play ();
 		TG_SoundManager sm = TG_SoundManager.instance;
-		sm.sfxBreakGlassSound.volume = 0.5f;	//	not the letter and multi-purpose sources' own volume, which EnableAll does not give back
+		sm.sfxBreakGlassSound.volume = 0.5f;	//	not the letter and multi-purpose sources' own volume
 		AudioSource[] sources = sm.GetComponents<AudioSource> ();
-		float[] volumes = sources.Select (s => s == sm.sfxLetterSound || s == sm.sfxMultifunction ? 0.5f : s.volume).ToArray ();
+		float[] volumes = sources.Select (s => s.volume).ToArray ();
 		play.Do ("wait 2\nclick HiderButton\nwait 1\nclick SettingButton\nclick SoundOnButton");
 		Assert.All (sources, s => Assert.Equal (0f, s.volume));
 		Assert.Contains ("\"Sound: off\"", play.Do ("show"));
