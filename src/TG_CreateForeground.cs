@@ -13,7 +13,8 @@ public class TG_CreateForeground : TG_CreateAnotherOnTheEnd {
     protected override void CreateNext() {
         if (transform.childCount > 0) {
             GameObject lastChild = transform.GetChild(transform.childCount - 1).gameObject;
-            float width = lastChild.GetComponent<SpriteRenderer>().bounds.size.x;
+            // Read from the sprite, not the renderer: a hidden piece's renderer has empty bounds.
+            float width = lastChild.GetComponent<SpriteRenderer>().sprite.bounds.size.x * lastChild.transform.lossyScale.x;
             Vector3 currentPos = lastChild.transform.position;
             
             currentPos.x += width;

@@ -63,9 +63,15 @@ public class RunTests
 		foreach (var row in rows)
 		{
 			Assert.True (came [row.Key] >= 2, row.Key + ": " + came [row.Key] + " came");
-			if (row.Key != "clouds" && row.Key != "birds")
+			if (row.Key != "clouds" && row.Key != "birds" && row.Key != "fg")
 				Assert.True (row.Value.GetComponentsInChildren<Renderer> (true).Max (r => ViewX (r.bounds.max)) > 1f, row.Key + " ends on screen");
 		}
+		//	the foreground's pieces stand end to end, the hidden ones too (a hidden piece's renderer has empty bounds)
+		Transform fg = rows ["fg"];
+		float w = fg.GetChild (0).GetComponent<SpriteRenderer> ().sprite.bounds.size.x * fg.lossyScale.x;
+		for (int i = 1; i < fg.childCount; i++)
+			Assert.Equal (w, fg.GetChild (i).position.x - fg.GetChild (i - 1).position.x, 2);
+		Assert.True (ViewX (fg.GetChild (fg.childCount - 1).position + new Vector3 (w * 0.5f, 0f, 0f)) > 1f, "fg ends on screen");
 	}
 
 	[Fact]

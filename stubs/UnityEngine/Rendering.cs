@@ -37,6 +37,7 @@ namespace UnityEngine
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         internal Bounds Box(Vector3 size)
         {
+            if (!go.ActiveChain) return new Bounds(Vector3.zero, Vector3.zero);   // an inactive object's renderer has empty bounds
             Vector3 s = Vector3.Scale(transform.lossyScale, size);
             return new Bounds(transform.position, new Vector3(System.Math.Abs(s.x), System.Math.Abs(s.y), System.Math.Abs(s.z)));
         }
