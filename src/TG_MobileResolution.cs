@@ -36,7 +36,7 @@ public class TG_MobileResolution : MonoBehaviour
 
 		if (currentWidth > minimumWidth && currentHeight > minimumHeight)
 		{
-			while (currentWidth > minimumWidth && currentHeight > minimumHeight)
+			while (currentWidth * 0.5f >= minimumWidth && currentHeight * 0.5f >= minimumHeight)
 			{
 				Debug.Log ("Reducing Resolution");
 				currentWidth *= 0.5f;
