@@ -39,6 +39,6 @@ public class AutoTileTexture : MonoBehaviour
 	    
 	    // Example: a lossyScale of 4 by 2 with scaleX and scaleY at 0.5 gives a tiling of 2 by 1.
 	    r.material.SetTextureScale("_MainTex", tempTextureScale);
-	    r.material.SetTextureOffset("_MainTex", tempTextureScale);
+	    r.material.SetTextureOffset("_MainTex", Vector2.zero);
     }
 }
