@@ -57,9 +57,6 @@ public class TG_LuckySpin : MonoBehaviour
         RectTransform bonusRect = bonuses[0].GetComponent<RectTransform>();
         bonusFrameWidth = bonusRect.sizeDelta.x;
 
-        spinButton.onClick.AddListener(_Spin);
-        skipButton.onClick.AddListener( _Skip );
-
         isSpining = false;
 
         if ( TG_Statistic.instance != null )
@@ -92,6 +89,12 @@ public class TG_LuckySpin : MonoBehaviour
         }
 
         activateText.SetActive(false);
+    }
+
+    void OnEnable()
+    {
+        spinButton.onClick.AddListener(_Spin);
+        skipButton.onClick.AddListener( _Skip );
     }
 
     void OnDisable()
