@@ -206,7 +206,8 @@ public class TG_PrincessScreen : MonoBehaviour {
 		TG_SoundManager.instance.playClickSound ();
 		if (!gotBonus) {
 			// Alpha is zeroed first so the flash always starts from clear; GetBonus runs when the
-			// 0.2 s fade to full white finishes.
+			// 0.2 s fade to full white finishes, and the reward button goes so it pays only once.
+			getReward.gameObject.SetActive (false);
 			Color c = whiteImage.color;
 			c.a = 0;
 			whiteImage.color = c;

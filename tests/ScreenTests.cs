@@ -257,7 +257,7 @@ public class ScreenTests
 		{
 			int wallet = St.coinWallet;
 			Sv.princessScreen.Show ();
-			play.Do ("wait 6\nclick GetRewardButton\nwait 1");
+			play.Do ("wait 6\nclick GetRewardButton\nclick GetRewardButton\nwait 1");	//	a second tap in the flash pays nothing more
 			TG_Hostage freed = hm.allHostages.First (h => play.Logged ("AppsFlyer: event Hostage Saved {Hostage ID=" + h.id + ", Hostage Name=" + h.name + "}"));
 			Assert.Equal (paid > 0 ? paid : freed.bonusCoin, St.coinWallet - wallet);
 			Assert.False (freed.isLocked);
