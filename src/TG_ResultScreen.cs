@@ -324,7 +324,11 @@ public class TG_ResultScreen : MonoBehaviour
         destParticlePlayed = false;
 		int distTempCurrent = (int)Mathf.FloorToInt(TG_Statistic.instance.distanceLast);
 		destinationCurrent = (int)Mathf.FloorToInt (distanceLast);
-		destTween = DOTween.To (() => destinationCurrent, x => destinationCurrent = x, distTempCurrent, 1.5f).OnUpdate (UpdateDestinationText).OnComplete (EndOfAnimatingDestination);
+		if (!isTouching () && !animationComplete) {
+			destTween = DOTween.To (() => destinationCurrent, x => destinationCurrent = x, distTempCurrent, 1.5f).OnUpdate (UpdateDestinationText).OnComplete (EndOfAnimatingDestination);
+		} else {
+			EndOfAnimatingDestination ();
+		}
     }
 
 	private void UpdateDestinationText(){
@@ -448,8 +452,6 @@ public class TG_ResultScreen : MonoBehaviour
 			distTween = DOTween.To (() => distCurrent, x => distCurrent = x, distTempCurrent, 1f).OnUpdate (UpdateDistanceText).OnComplete (EndOfAnimatingDistance);
 		} else {
 			EndOfAnimatingDistance ();
-			EndOfAnimatingCoin ();
-			EndOfAnimatingDestination ();
 		}
     }
 
@@ -494,7 +496,6 @@ public class TG_ResultScreen : MonoBehaviour
 			coinTween = DOTween.To(()=> coinCurrent, x=> coinCurrent = x, coinTempCurrent, 1f).OnUpdate(UpdateCoinText).OnComplete(EndOfAnimatingCoin);
 		} else {
 			EndOfAnimatingCoin ();
-			EndOfAnimatingDestination ();
 		}
 	}
 
