@@ -56,7 +56,7 @@ public class TG_UIAnimations : MonoBehaviour
 		if(delay <= 0)
 		{
 
-			this.gameObject.SetActive(false);
+			this.gameObject.SetActive(true);
 			RestartAllByID("fadeOut", tweens);
 		}
 		else
