@@ -191,6 +191,7 @@ public class TG_FacebookController : MonoBehaviour {
 		if (result.Error != null) {
 			Debug.Log ("error");
 			Debug.Log (result.Error);
+			return;
 		}
 		myDataDict = Util.DeserializeJSONMe (result.RawResult);
 		FBData fbData = new FBData ();
@@ -227,6 +228,7 @@ public class TG_FacebookController : MonoBehaviour {
 		doneLoadingData = false;
 		if (result.Error != null) {
 			Debug.Log (result.Error);
+			return;
 		}
 		friendDatas.Clear ();
 		friendList = Util.DeserializeJSONMyFriends (result.RawResult);
@@ -283,6 +285,7 @@ public class TG_FacebookController : MonoBehaviour {
 		if (download.error != null) {
 			doneLoadingData = false;
 			Debug.Log ("request error: " + download.error);
+			yield break;
 		} else {
 			string[] bestDistances = download.text.Split (',');
 			int size = bestDistances.Length;
@@ -322,7 +325,9 @@ public class TG_FacebookController : MonoBehaviour {
 			os = "android";
 			form.AddField ("os", os);
 			form.AddField ("bestDistance", "" + TG_Statistic.instance.distanceBest);
-			myData.script.realDistance = TG_Statistic.instance.distanceBest;
+			if (myData.script != null) {
+				myData.script.realDistance = TG_Statistic.instance.distanceBest;
+			}
 			WWW download = new WWW (url, form);
 			yield return download;
 		}
@@ -339,9 +344,9 @@ public class TG_FacebookController : MonoBehaviour {
 
 	public class FBDataSorter : IComparer<FBData> {
 		public int Compare(FBData x, FBData y) {
-			if (y.score != null || x.score != null) {
-				int xScore = int.Parse (x.score);
-				int yScore = int.Parse (y.score);
+			if (y.score != null && x.score != null) {
+				float xScore = float.Parse (x.score);
+				float yScore = float.Parse (y.score);
 				int result = yScore.CompareTo (xScore);
 				return result;
 			}

@@ -133,6 +133,9 @@ public class TG_FacebookLeaderboard : MonoBehaviour {
 				}
 			}
 		} else {
+			for (int i = 0 ; i < leaderboardContents.Count ; i++)
+				Destroy (leaderboardContents [i].gameObject);
+			leaderboardContents.Clear ();
 			for (int i = 0 ; i < playerSize ; i++) {
 				GameObject temp = (GameObject)Instantiate (contentPrefab);
 				temp.SetActive (true);

@@ -146,6 +146,8 @@ public class TG_LeaderboardScreen : MonoBehaviour
     {
         UM_GameServiceManager.ActionScoresListLoaded -= HandleGlobalData;
         UM_GameServiceManager.ActionScoresListLoaded -= HandleFriendsData;
+        UM_GameServiceManager.ActionScoresListLoaded -= HandleMyScoreThenGlobal;
+        UM_GameServiceManager.ActionScoresListLoaded -= HandleMyScoreThenFriend;
     }
 
     private bool up =false;
@@ -215,8 +217,10 @@ public class TG_LeaderboardScreen : MonoBehaviour
     {
         if (a.Rank < b.Rank)
             return -1;
-        else
+        else if (a.Rank > b.Rank)
             return 1;
+        else
+            return 0;
     }
 
     private void _AssignGlobalScore()
@@ -400,6 +404,7 @@ public class TG_LeaderboardScreen : MonoBehaviour
                     {
                         AsssignPicture(tempData);
                     }
+                    globalPhotoLoadedCounter++;
                 }
 
                 globalLeaderboardData.Add(tempData);
@@ -517,6 +522,7 @@ public class TG_LeaderboardScreen : MonoBehaviour
                     {
                         AsssignPicture(tempData);
                     }
+                    friendPhotoLoadedCounter++;
                 }
 
                 friendsLeaderboardData.Add(tempData);
@@ -665,6 +671,10 @@ public class TG_LeaderboardScreen : MonoBehaviour
         //------If the player is lower than the content then update the rest------//
         else
         {
+            for (int i = 0; i < leaderboardContents.Count; i++)
+                Destroy(leaderboardContents[i].gameObject);
+            leaderboardContents.Clear();
+
             for (int i = 0; i < playerSize; i++)
             {
                 GameObject go = (GameObject)Instantiate(contentPrefab);

@@ -32,6 +32,9 @@ public class ServiceTests
 		Assert.Contains ("\"1\" \"Chandra\" \"880\" \"2\" \"Dewi\" \"420\" \"3\" \"Ana\" \"150\" \"4\" \"Rani\" \"" + score + "\" \"Global\" \"Friends\" \"Global ranks\" \"My ranking:\" \"4\"", global);
 		string friends = play.Do ("click FriendsButton\nwait 0.5\nshow");
 		Assert.Contains ("\"1\" \"Ana\" \"150\" \"2\" \"Rani\" \"" + score + "\" \"Global\" \"Friends\" \"Friends' ranks\" \"My ranking:\" \"2\"", friends);
+		UM_GameServiceManager.SeedScore (Host.Leaderboard, "g-1005", "Eka", 600);	//	a longer list than the rows there are: one row each
+		play.Do ("click GlobalButton\nwait 0.5");
+		Assert.Equal (5, TG_StaticVars.instance.leaderboardScreen.GetComponentsInChildren<TG_LeaderboardItem> (true).Length);
 
 		play.Do ("click LeaderboardBackButton\nwait 0.5\nclick PlayServicesButton\nwait 0.5\nclick PlayGamesLeaderboardButton\nclick AchievementsButton");
 		Assert.True (play.Logged ("Game services: opens the leaderboard " + Host.Leaderboard) && play.Logged ("Game services: opens the achievements"));
@@ -52,6 +55,13 @@ public class ServiceTests
 		Assert.True (LoggedStart (play, "FB: app invite https://play.google.com/") && play.Logged ("Invite Succes"));
 		Assert.Contains ("FacebookPanel: \"Log in\" \"Close\"", play.Do ("click FacebookLogoutButton\nwait 0.5\nshow"));
 		Assert.False (Facebook.Unity.FB.IsLoggedIn || TG_FacebookController.instance.hasLoginFB);
+
+		Facebook.Unity.FB.TestFriends.Add (("10004", "Eka"));	//	a new friend: the list, shown again, is longer than its rows
+		Assert.Contains ("FacebookPanel: \"1\" \"Budi\" \"320\" \"2\" \"Rani\" \"210\" \"3\" \"Ana\" \"150\" \"4\" \"Eka\" \"0\" \"^\"", play.Do ("click FacebookLoginButton\nwait 1\nclick FacebookCloseButton\nwait 0.5\nclick FacebookButton\nwait 0.5\nshow"));
+		var datas = new System.Collections.Generic.List<TG_FacebookController.FBData> {
+			new TG_FacebookController.FBData { name = "A", score = "150" }, new TG_FacebookController.FBData { name = "B", score = "210.7" }, new TG_FacebookController.FBData { name = "C" } };
+		TG_FacebookController.instance.SortFbData (datas);	//	a distance with a fraction, one without a score
+		Assert.Equal ("BAC", string.Concat (datas.Select (d => d.name)));
 	}
 
 	[Fact]
