@@ -69,6 +69,13 @@ public class TG_MobileManager : MonoBehaviour {
 
 	}
 	
+	void OnDestroy() {
+		UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
+		UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
+		UM_GameServiceManager.ActionScoreSubmitted -= HandleActionScoreSubmitted;
+		UM_NotificationController.OnPushIdLoadResult -= OnPushIdLoaded;
+	}
+
 	void OnLevelWasLoaded() {
 	}
 
@@ -135,9 +142,16 @@ public class TG_MobileManager : MonoBehaviour {
 				form.AddField("oldDeviceID", oldDeviceID);
 				form.AddField("os", os);
 				WWW request = new WWW(url, form);
-				oldDeviceID = res.deviceId;
-				TG_SaveLoad.Save();
+				StartCoroutine(SaveDeviceID(request, res.deviceId));
 			}
+		}
+	}
+
+	IEnumerator SaveDeviceID(WWW request, string deviceId) {
+		yield return request;
+		if (request.error == null) {
+			oldDeviceID = deviceId;
+			TG_SaveLoad.Save();
 		}
 	}
 

@@ -207,6 +207,7 @@ public class ServiceTests
 	{
 		using var play = new Play (() => UM_NotificationController.DeviceId = "push-d1");
 		Assert.True (play.Logged ("GameServer: InsertOrModifyDeviceID.php userID=0&deviceID=push-d1&oldDeviceID=&os=android -> saved"));
+		play.Do ("wait 0.5");	//	the id is saved once the server has answered
 
 		play.Boot (() => UM_NotificationController.DeviceId = "push-d1");
 		play.Do ("wait 0.5");
@@ -221,6 +222,14 @@ public class ServiceTests
 		play.Boot (() => UM_NotificationController.DeviceId = "push-d2");
 		play.Do ("wait 0.5");
 		Assert.Equal (2, play.Log.Count (l => l.Contains ("InsertOrModifyDeviceID.php")));
+
+		UM_NotificationController.DeviceId = "push-d3";	//	a new id while the server is out of reach: sent again at the next start
+		TG_MobileManager.instance.basePhpUrl = "http://127.0.0.1:9";
+		TG_MobileManager.instance.RegisterDevice ();
+		play.Do ("wait 0.5\npause");
+		play.Boot (() => UM_NotificationController.DeviceId = "push-d3");
+		play.Do ("wait 0.5");
+		Assert.True (play.Logged ("GameServer: InsertOrModifyDeviceID.php userID=0&deviceID=push-d3&oldDeviceID=push-d2&os=android -> saved"));
 	}
 
 	[Fact]
