@@ -30,14 +30,15 @@ public class TG_TestConnection : MonoBehaviour {
 				(HttpWebRequest)WebRequest.Create(URL);
 			webRequest.Timeout = 5000;
 			webRequest .Credentials = CredentialCache.DefaultNetworkCredentials;
-			HttpWebResponse response =
-				(HttpWebResponse)webRequest.GetResponse();
-			if (response.StatusCode == HttpStatusCode.OK) {
-				TG_StaticVars.instance.checkInternetScreen.SetActive (false);
-				return true;
-			} else {
-				TG_StaticVars.instance.checkInternetScreen.SetActive (false);
-				return false;
+			using (HttpWebResponse response =
+				(HttpWebResponse)webRequest.GetResponse()) {
+				if (response.StatusCode == HttpStatusCode.OK) {
+					TG_StaticVars.instance.checkInternetScreen.SetActive (false);
+					return true;
+				} else {
+					TG_StaticVars.instance.checkInternetScreen.SetActive (false);
+					return false;
+				}
 			}
 		}
 		catch
