@@ -30,8 +30,11 @@ public static class TG_SaveLoad {
         if (File.Exists(Application.persistentDataPath + "/data.tg")) {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + "/data.tg", FileMode.Open);
-            savedGames = (List<TG_GameData>)bf.Deserialize(file);
-            file.Close();
+            try {
+                savedGames = (List<TG_GameData>)bf.Deserialize(file);
+            } finally {
+                file.Close();
+            }
 
             // get the save file to gameData and init the some values.
             TG_DataFunction.instance.gameData = TG_SaveLoad.savedGames[0];
