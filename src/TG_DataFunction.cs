@@ -488,7 +488,10 @@ public class TG_DataFunction : MonoBehaviour
 			}
 		}
 
-		TG_Statistic.instance.destinationCounter = idsLength;
+		if (idsLength > TG_Statistic.instance.destinationCounter)
+		{
+			TG_Statistic.instance.destinationCounter = idsLength;
+		}
 		TG_Statistic.instance.CalculateCurrentDestination ();
 
 		float distanceBest = saveNode ["bestDistance"].AsFloat;
@@ -534,7 +537,7 @@ public class TG_DataFunction : MonoBehaviour
 		int seconds = sekarang.Second - tanggal.Second;
 
 		float totaldays = years * 365 + months * 30 + dayss;
-		float difference = totaldays * 24.0F * 60.0F * 60.0F + hours * 60 * 60 + minutes * 60 + seconds;
+		float difference = (float)(sekarang - tanggal).TotalSeconds;
 
 		gameData.giftTime -= difference;
 		if (gameData.giftTime < 0)
