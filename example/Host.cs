@@ -256,8 +256,9 @@ public static class Host
 		{
 			Transform t = g.transform;
 			sb.Append (' ').Append (label).Append ('=').Append (t.childCount);
-			if (t.childCount > 0)
-				sb.Append (" to ").Append (Camera.main.WorldToViewportPoint (Last (t)).x.ToString ("0.0", CultureInfo.InvariantCulture));
+			Vector3 end = Last (t);
+			if (end.x > float.MinValue)
+				sb.Append (" to ").Append (Camera.main.WorldToViewportPoint (end).x.ToString ("0.0", CultureInfo.InvariantCulture));
 		}
 		Row ("roofs", sv.GroundParent);
 		Row ("bg0", sv.Background0Parent);
@@ -270,11 +271,11 @@ public static class Host
 		return sb.Append (" birds=").Append (birds).Append (" (pooled ").Append (pooled).Append (')').ToString ();
 	}
 
-	//	the right end of a row's rightmost piece
+	//	the right end of a row's rightmost shown piece (a hidden one's renderer has empty bounds)
 	static Vector3 Last (Transform row)
 	{
 		Vector3 end = new Vector3 (float.MinValue, 0f, 0f);
-		foreach (Renderer r in row.GetComponentsInChildren<Renderer> (true))
+		foreach (Renderer r in row.GetComponentsInChildren<Renderer> ())
 			if (r.bounds.max.x > end.x)
 				end = r.bounds.max;
 		return end;
