@@ -185,7 +185,7 @@ public class RunTests
 		int results = play.Log.Count (l => l == "[screen] ResultScreen shown");
 		for (int f = 0; f < 300 && play.Log.Count (l => l == "[screen] ResultScreen shown") == results; f++)
 			Host.Step ();
-		Assert.Contains ("not clickable", play.Do ("wait 1.3\nclick ResultNextButton"));	//	the buttons come in once the count-up ends, the destination bar's too
+		Assert.Contains ("not clickable", play.Do ("click ResultNextButton"));	//	the buttons come in once the count-up ends
 		play.Do ("wait 5");
 		Assert.True (Hero.dead);
 		return ((int)St.distanceCurrent, St.coinCurrent);

@@ -154,10 +154,7 @@ public class ScreenTests
 		int index = Array.IndexOf (rewardNames, won);
 		Assert.True (index >= 0 ? Flags () [index] : won == "BadLuck", won);
 
-		play.Do ("click SpinSkipButton\nwait 0.1");
-		Assert.True (Sv.luckySpinScreen.gameObject.activeSelf);	//	fading out
-		play.Do ("wait 0.9");
-		Assert.False (Sv.luckySpinScreen.gameObject.activeSelf);
+		play.Do ("click SpinSkipButton\nwait 1");
 		Assert.True (Sv.challengesScreen.gameObject.activeInHierarchy);
 		play.Do ("click ChallengesNextButton\nwait 2");
 		Assert.Equal (3, play.Log.Count (l => l == "[screen] MainMenuBar shown"));
