@@ -1,4 +1,4 @@
-// The run's gameplay (jobs J5-J10, J18) through the start's own scene: taps, pick-ups, hazards, letters,
+// The run's gameplay through the start's own scene: taps, pick-ups, hazards, letters,
 // friends' signs and the tutorial. Hazards and pick-ups are copies of the scene's own prefabs set in the
 // hero's way, as the creators set them; Play's careful player jumps the gaps and punches where a run must go far.
 using System;
@@ -44,7 +44,7 @@ public class GameplayTests
 	// ---- the jobs
 
 	[Fact]
-	public void J5_APunchKnocksTheFoeAheadAndFiveKillsBringANewHeroUntilTheTeamIsFull ()
+	public void APunchKnocksTheFoeAheadAndFiveKillsBringANewHeroUntilTheTeamIsFull ()
 	{
 		using var play = Run ();
 		string bar = "";
@@ -70,7 +70,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J6_CoinsOnRoofsAndInArcsBetweenBuildingsAddUpDoubledByTheReward ()
+	public void CoinsOnRoofsAndInArcsBetweenBuildingsAddUpDoubledByTheReward ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2");
@@ -98,7 +98,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J7_APowerUpBoxOpensItsPanelWhoseButtonGivesThePowerUp ()
+	public void APowerUpBoxOpensItsPanelWhoseButtonGivesThePowerUp ()
 	{
 		using var play = Run ();
 		Ahead (SV.powerupPrefab, 2f);
@@ -116,7 +116,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J8_AnObstacleCostsALoneLeaderTheRunAndTheResultScreenFollows ()
+	public void AnObstacleCostsALoneLeaderTheRunAndTheResultScreenFollows ()
 	{
 		using var play = Run ();
 		TG_ObstacleController crate = Ahead (CratePrefab, 3f).GetComponent<TG_ObstacleController> ();
@@ -128,7 +128,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J9_TakenLettersLightUpInTheBarAndTheFinishedWordStartsANewOne ()
+	public void TakenLettersLightUpInTheBarAndTheFinishedWordStartsANewOne ()
 	{
 		using var play = Run (beforeStart: () => { SV.createTextEvery = 0f; SV.textChanceAppears = 100f; });
 		string word = SV.textCurrent;
@@ -157,7 +157,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J10_WithFacebookLoggedInFriendsSignsStandAtTheirBestDistancesAndPassingShowsTheText ()
+	public void WithFacebookLoggedInFriendsSignsStandAtTheirBestDistancesAndPassingShowsTheText ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2\nclick FacebookButton\nwait 1\nclick FacebookLoginButton\nwait 2\nclick FacebookCloseButton");
@@ -177,7 +177,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void J18_TheTutorialStopsAtEachStepWithTheBalloonAndTapsCarryItOn ()
+	public void TheTutorialStopsAtEachStepWithTheBalloonAndTapsCarryItOn ()
 	{
 		using var play = Run (tutorial: true);
 		string[] texts = { "Foes ahead!", "Grab the coins", "Watch out for obstacles!", "Tap to jump", "Tap again in the air", "You are ready." };

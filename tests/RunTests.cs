@@ -1,4 +1,4 @@
-// The run (J3), jumping (J4) and the run's end (J11) from the start, and the rules they rest on.
+// The run, jumping and the run's end from the start, and the rules they rest on.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,7 +15,7 @@ public class RunTests
 	static float ViewX (Vector3 p) => Camera.main.WorldToViewportPoint (p).x;
 
 	[Fact]
-	public void J3_ATapStartsTheRunTheWorldKeepsComingAndTheDistanceCounts ()
+	public void ATapStartsTheRunTheWorldKeepsComingAndTheDistanceCounts ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2");
@@ -138,7 +138,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J4_ATapJumpsASecondDoubleJumpsTheHeroLandsOnARoofAndAFallEndsTheRun ()
+	public void ATapJumpsASecondDoubleJumpsTheHeroLandsOnARoofAndAFallEndsTheRun ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2");
@@ -192,7 +192,7 @@ public class RunTests
 	}
 
 	[Fact]
-	public void J11_TheRunsEndShowsTheResultPaysTheWalletSubmitsTheScoreShowsAnAdAfterEnoughRunsAndSaves ()
+	public void TheRunsEndShowsTheResultPaysTheWalletSubmitsTheScoreShowsAnAdAfterEnoughRunsAndSaves ()
 	{
 		using var play = new Play ();
 		long onBoard = 0;

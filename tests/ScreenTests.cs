@@ -1,4 +1,4 @@
-// The screens after a run and around the menu (J12-J17, J23, J24) and the rules they rest on: the rescue,
+// The screens after a run and around the menu and the rules they rest on: the rescue,
 // the result actions, challenges, lucky spin, settings, language, rate us and quit.
 using System;
 using System.Linq;
@@ -41,7 +41,7 @@ public class ScreenTests
 		Gm.rewardCoinsDouble, Gm.rewardCoinsTriple, Gm.rewardStart2Hero, Gm.rewardStart3Hero };
 
 	[Fact]
-	public void J12_AFullDestinationBarOpensTheRescueWhichFreesTheFirstHostageAndGivesItsCostume ()
+	public void AFullDestinationBarOpensTheRescueWhichFreesTheFirstHostageAndGivesItsCostume ()
 	{
 		//	the earlier runs' distance, as the save keeps it: this run fills the bar
 		using var play = Ran (() => St.distanceLast = 90f);
@@ -63,7 +63,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J13_TheResultActionsOpenTheirScreensPayGiftAdAndShareAndNextRestartsAndSaves ()
+	public void TheResultActionsOpenTheirScreensPayGiftAdAndShareAndNextRestartsAndSaves ()
 	{
 		using var play = Ran ();
 		Assert.Contains ("HostageSelectionScreen: \"Hostages freed\" \"0/4\"", play.Do ("click ResultHeroButton\nwait 1\nshow"));
@@ -105,7 +105,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J14_TheChallengesScreenTicksPaysAndReplacesACompletedOneAndSkipReplacesOne ()
+	public void TheChallengesScreenTicksPaysAndReplacesACompletedOneAndSkipReplacesOne ()
 	{
 		using var play = Ran ();
 		TG_ChallengeManager cm = TG_ChallengeManager.instance;
@@ -134,7 +134,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J15_TheLuckySpinTakesItsPriceNamesARewardWhoseFlagTheNextRunAppliesThenClears ()
+	public void TheLuckySpinTakesItsPriceNamesARewardWhoseFlagTheNextRunAppliesThenClears ()
 	{
 		//	too few coins: the challenges come again and next restarts
 		using var play = Ran ();
@@ -162,7 +162,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J16_PauseEscapeAndLostFocusPauseIntoTheInGameSettingsAndTheMenuSettingsWork ()
+	public void PauseEscapeAndLostFocusPauseIntoTheInGameSettingsAndTheMenuSettingsWork ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2\nclick HiderButton\nwait 1\nclick SettingButton\nwait 0.5");
@@ -199,7 +199,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J17_TheChosenLanguageIsMarkedSwitchesTextsAndTitleAndIsLoadedAfterARestart ()
+	public void TheChosenLanguageIsMarkedSwitchesTextsAndTitleAndIsLoadedAfterARestart ()
 	{
 		using var play = new Play ();
 		Assert.Contains ("\"English\" \"[x]\"", play.Do ("wait 2\nclick FlagButton\nwait 0.5\nshow"));
@@ -220,7 +220,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J23_TheRateScreenShowsAfterEnoughResultsAndFiveStarsOpenTheStorePage ()
+	public void TheRateScreenShowsAfterEnoughResultsAndFiveStarsOpenTheStorePage ()
 	{
 		//	four results before, as the save counts them
 		using var play = Ran (() => TG_MobileManager.instance.rateCounter = TG_MobileManager.instance.rateCounterUntilShowsUp - 1);
@@ -232,7 +232,7 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void J24_EscapeOnTheMenuAsksToQuitNoStaysAndYesQuits ()
+	public void EscapeOnTheMenuAsksToQuitNoStaysAndYesQuits ()
 	{
 		using var play = new Play ();
 		Assert.Contains ("dialog: Quit - Do you want to quit the game?", play.Do ("wait 2\nkey Escape\nshow"));

@@ -1,4 +1,4 @@
-// Jobs J19-J22 and J25 (leaderboard, Facebook, saving, update and device, analytics) through the start's
+// The services (leaderboard, Facebook, saving, update and device, analytics) through the start's
 // own scenes, then the rules they rest on. The game-server stand-in lives for the whole test process:
 // tests that need an online copy or a server setting pick their own player or restore what they change.
 using System;
@@ -16,7 +16,7 @@ public class ServiceTests
 	static void WaitOnlineLoaded (Play play) => play.Do ("wait 4");
 
 	[Fact]
-	public void J19_GameServicesSignInAndTheLeaderboardShowsMyRankAmongTheScores ()
+	public void GameServicesSignInAndTheLeaderboardShowsMyRankAmongTheScores ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2");
@@ -41,7 +41,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J20_TheFacebookPanelLogsInListsFriendsByServerDistancesInvitesAndLogsOut ()
+	public void TheFacebookPanelLogsInListsFriendsByServerDistancesInvitesAndLogsOut ()
 	{
 		using var play = new Play (() => Facebook.Unity.FB.TestUser ("20001", "Rani"));
 		Assert.Contains ("FacebookPanel: \"Log in\" \"Close\" \"Log in to race your friends.\"", play.Do ("wait 1\nclick FacebookButton\nwait 0.5\nshow"));
@@ -65,19 +65,19 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J21_ProgressSavedOnPauseLoadsAtTheNextStartAndTheOnlineCopyReachesTheServer ()
+	public void ProgressSavedOnPauseLoadsAtTheNextStartAndTheOnlineCopyReachesTheServer ()
 	{
-		using var play = new Play (Player ("g-j21"));
+		using var play = new Play (Player ("g-save"));
 		play.Do ("wait 1\nclick HiderButton\nwait 1\nclick SettingButton\nclick TutorialOnButton\nclick LanguageButton\nwait 0.5\nclick LangIndonesian\nclick LanguageCloseButton\nwait 0.5\nclick SettingsBackButton");
 		TG_Statistic.instance.coinWallet = 40;
 		TG_Statistic.instance.distanceBest = 70.5f;
 		WaitOnlineLoaded (play);
-		Assert.True (play.Logged ("GameServer: GetSaveData.php gamecenterID=g-j21 -> none"));
+		Assert.True (play.Logged ("GameServer: GetSaveData.php gamecenterID=g-save -> none"));
 		TG_DataFunction.instance.SaveOnline ();	//	as the result screen does
-		Assert.Equal ("40", Host.Server.SaveOf ("g-j21") ["coin"]);
+		Assert.Equal ("40", Host.Server.SaveOf ("g-save") ["coin"]);
 		play.Do ("pause");
 
-		play.Boot (Player ("g-j21"));	//	the next start
+		play.Boot (Player ("g-save"));	//	the next start
 		Assert.Contains ("best=70.5 last=0 coins=0 wallet=40 kills=0 heroes=1 leader=(-10,-3.2) tutorial=off", play.Do ("wait 1\nshow"));
 		Assert.Equal ("Indonesian", TG_LanguageManager.instance.languageID);
 		WaitOnlineLoaded (play);	//	merged with its own online copy, which holds no hostage
@@ -86,7 +86,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J22_ANewerServerVersionOpensTheUpdateScreenAndDownloadOpensItsAddress ()
+	public void ANewerServerVersionOpensTheUpdateScreenAndDownloadOpensItsAddress ()
 	{
 		using var play = new Play (serverVersion: "2.0.0");
 		//	the check runs when the InGame scene starts signed in: here after a retry
@@ -99,7 +99,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void J25_ScreensAndEventsReachGoogleAnalyticsAndAppsFlyer ()
+	public void ScreensAndEventsReachGoogleAnalyticsAndAppsFlyer ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2\nclick HiderButton\nwait 1\nclick SettingButton\nclick CreditButton\nwait 0.5\nclick CreditBackButton\nwait 0.5\nclick LanguageButton\nwait 0.5\nclick LangGerman");

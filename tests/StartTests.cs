@@ -5,7 +5,7 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void J1_TheStartWakesTheManagersPlaysMusicShowsTheMenuAndConnects ()
+	public void TheStartWakesTheManagersPlaysMusicShowsTheMenuAndConnects ()
 	{
 		using var play = new Play ();
 		string shown = play.Do ("wait 2\nshow");
@@ -20,7 +20,7 @@ public class StartTests
 	}
 
 	[Fact]
-	public void J2_TheHiderShowsAndHidesTheSubMenuMoreGamesOpensTheStoreAndHostagesFadeToTheirScene ()
+	public void TheHiderShowsAndHidesTheSubMenuMoreGamesOpensTheStoreAndHostagesFadeToTheirScene ()
 	{
 		using var play = new Play ();
 		play.Do ("wait 2");
