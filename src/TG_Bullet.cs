@@ -34,7 +34,7 @@ public class TG_Bullet : MonoBehaviour {
 	void OnCollisionEnter(Collision collision) {
 		foreach (ContactPoint contact in collision.contacts) {
 			if (contact.otherCollider.tag == "Enemy") {
-				TG_EnemyController e = contact.otherCollider.gameObject.GetComponentInParent<TG_EnemyController>() as TG_EnemyController;
+				TG_EnemyController e = contact.otherCollider.gameObject.GetComponentInParent<TG_EnemyController>();
 				if (e != null) {
 					if (e.canHit == true) {
 						e.GotHit();
@@ -44,7 +44,7 @@ public class TG_Bullet : MonoBehaviour {
 					}
 				}
 			} else if (contact.otherCollider.tag == "Obstacle") {
-				TG_ObstacleController e = contact.otherCollider.gameObject.GetComponentInParent<TG_ObstacleController>() as TG_ObstacleController;
+				TG_ObstacleController e = contact.otherCollider.gameObject.GetComponentInParent<TG_ObstacleController>();
 				if (e.canHit == true) {
 					e.GotHit();
 					e.canHit = false;
@@ -52,7 +52,7 @@ public class TG_Bullet : MonoBehaviour {
 					TG_SoundManager.instance.playHitObstacleSound();
 				}
 			} else if (contact.otherCollider.tag == "Barrel") {
-				TG_BarrelRigidBody e = contact.otherCollider.gameObject.GetComponentInParent<TG_BarrelRigidBody>() as TG_BarrelRigidBody;
+				TG_BarrelRigidBody e = contact.otherCollider.gameObject.GetComponentInParent<TG_BarrelRigidBody>();
 				if (e.canHit == true) {
 					e.GotHit();
 					e.canHit = false;
@@ -60,7 +60,7 @@ public class TG_Bullet : MonoBehaviour {
 					TG_SoundManager.instance.playHitObstacleSound();
 				}
 			} else if (contact.otherCollider.tag == "Missile") {
-				TG_Missile e = contact.otherCollider.gameObject.GetComponent<TG_Missile>() as TG_Missile;
+				TG_Missile e = contact.otherCollider.gameObject.GetComponent<TG_Missile>();
 				if (e.canHit == true) {
 					e.GotHit();
 					e.canHit = false;

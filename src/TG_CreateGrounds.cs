@@ -171,7 +171,7 @@ public class TG_CreateGrounds : MonoBehaviour
         GameObject layout = TG_ObjectPooler.instance.GetGameObject(layoutPrefab.name);
         if (layout == null)
         {
-            layout = (GameObject)UnityEngine.Object.Instantiate(layoutPrefab, new Vector3(posX, posY, 0f), Quaternion.identity);
+            layout = UnityEngine.Object.Instantiate(layoutPrefab, new Vector3(posX, posY, 0f), Quaternion.identity);
         }
         layout.name = layoutPrefab.name;
         Vector3 pos = layout.transform.position;
@@ -214,7 +214,7 @@ public class TG_CreateGrounds : MonoBehaviour
         float endPosX = b.posEnd.x - coinSize - layoutWidth * 0.35f;
         float posX = b.posMid.x;
         float posY = b.posEnd.y;
-        GameObject layout = (GameObject)UnityEngine.Object.Instantiate(layoutPrefab, new Vector3(posX, posY, 0f), Quaternion.identity);
+        GameObject layout = UnityEngine.Object.Instantiate(layoutPrefab, new Vector3(posX, posY, 0f), Quaternion.identity);
         layout.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, true);
       
         int rnd2 = UnityEngine.Random.Range(0, 100);
@@ -244,7 +244,7 @@ public class TG_CreateGrounds : MonoBehaviour
             GameObject coin2 = TG_ObjectPooler.instance.GetGameObject(pName);
             if (coin2 == null)
             {
-                coin2 = (GameObject)UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
+                coin2 = UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
             }
             coin2.transform.position = tColl.position;
             coin2.transform.rotation = Quaternion.identity;
@@ -305,7 +305,7 @@ public class TG_CreateGrounds : MonoBehaviour
         coinParent.name = "coinParent";
         coinParent.AddComponent<TG_CoinsController>();
         coinParent.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, false);
-        coinParent.transform.position = (Vector3)targetPos;
+        coinParent.transform.position = targetPos;
         float coinSize = TG_StaticVars.instance.coinSize;
         while (true)
         {
@@ -383,7 +383,7 @@ public class TG_CreateGrounds : MonoBehaviour
                 GameObject coin = TG_ObjectPooler.instance.GetGameObject(cName);
                 if (coin == null)
                 {
-                    coin = (GameObject)UnityEngine.Object.Instantiate(TG_StaticVars.instance.coinPrefab, new Vector3(currentPos.x, currentPos.y, 0f), Quaternion.identity);
+                    coin = UnityEngine.Object.Instantiate(TG_StaticVars.instance.coinPrefab, new Vector3(currentPos.x, currentPos.y, 0f), Quaternion.identity);
                 }
                 coin.name = cName;
                 coin.transform.position = new Vector3(currentPos.x, currentPos.y, 0f);
@@ -407,7 +407,7 @@ public class TG_CreateGrounds : MonoBehaviour
             GameObject coin2 = TG_ObjectPooler.instance.GetGameObject(pName);
             if (coin2 == null)
             {
-                coin2 = (GameObject)UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
+                coin2 = UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
             }
             coin2.transform.position = tColl.position;
             coin2.transform.rotation = Quaternion.identity;

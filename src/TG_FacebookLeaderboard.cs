@@ -137,7 +137,7 @@ public class TG_FacebookLeaderboard : MonoBehaviour {
 				Destroy (leaderboardContents [i].gameObject);
 			leaderboardContents.Clear ();
 			for (int i = 0 ; i < playerSize ; i++) {
-				GameObject temp = (GameObject)Instantiate (contentPrefab);
+				GameObject temp = Instantiate (contentPrefab);
 				temp.SetActive (true);
 				RectTransform item = temp.GetComponent<RectTransform> ();
 				item.SetParent (contentPanel, false);

@@ -677,7 +677,7 @@ public class TG_LeaderboardScreen : MonoBehaviour
 
             for (int i = 0; i < playerSize; i++)
             {
-                GameObject go = (GameObject)Instantiate(contentPrefab);
+                GameObject go = Instantiate(contentPrefab);
                 go.SetActive(true);
                 RectTransform contentButton = go.GetComponent<RectTransform>();
                 contentButton.SetParent(contentPanel, false);

@@ -168,7 +168,7 @@ public class TG_LuckySpin : MonoBehaviour
                     continue;
                 }
 
-                GameObject tempBonus = Instantiate(bonuses[j]) as GameObject;
+                GameObject tempBonus = Instantiate(bonuses[j]);
                 tempBonus.name = bonuses[j].name;
                 RectTransform tempRect = tempBonus.GetComponent<RectTransform>();
                 tempRect.SetParent(bonusParentTransform, false);

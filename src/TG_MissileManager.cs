@@ -31,7 +31,7 @@ public class TG_MissileManager : MonoBehaviour {
 		string identity = prefabSign.name;
 		GameObject obj = TG_ObjectPooler.instance.GetGameObject (identity);
 		if (obj == null) {
-			obj = Instantiate (prefabSign) as GameObject;
+			obj = Instantiate (prefabSign);
 		}
 		obj.name = identity;
 		Animator anim = obj.GetComponent<Animator> ();
@@ -46,7 +46,7 @@ public class TG_MissileManager : MonoBehaviour {
 		string identity = prefabMissile.name;
 		GameObject obj = TG_ObjectPooler.instance.GetGameObject (identity);
 		if (obj == null) {
-			obj = Instantiate (prefabMissile) as GameObject;
+			obj = Instantiate (prefabMissile);
 		}
 		obj.name = identity;
 		TG_Missile m = obj.GetComponent<TG_Missile>();

@@ -112,10 +112,10 @@ public class TG_MobileManager : MonoBehaviour {
 	void CheckNeedUpdate(string text) {
 		JSONNode nodeRoot = JSON.Parse(text);
 		
-		string updateText = (string)nodeRoot["updateText"];
-		string currentVer = (string)nodeRoot["currentVersion"];
+		string updateText = nodeRoot["updateText"];
+		string currentVer = nodeRoot["currentVersion"];
 		bool force = nodeRoot["forceUpdate"].AsBool;
-		string linkToUpdate = (string)nodeRoot["linkToUpdate"];
+		string linkToUpdate = nodeRoot["linkToUpdate"];
 
 		if (currentVer.ToLower() != version.ToLower()) {
 			//app need update

@@ -16,7 +16,7 @@ public class TG_ObstacleCreator : MonoBehaviour {
 				GameObject o = theme.obstaclePrefabs [j];
 				string identity = o.name;
 
-				GameObject t = Instantiate(o) as GameObject;
+				GameObject t = Instantiate(o);
 				t.GetComponent<TG_ObstacleController>().Reset();
 				TG_ObjectPooler.instance.SaveGameObject(t);
 			}
@@ -65,9 +65,9 @@ public class TG_ObstacleCreator : MonoBehaviour {
 
 
 
-			GameObject g = TG_ObjectPooler.instance.GetGameObject(identity) as GameObject;
+			GameObject g = TG_ObjectPooler.instance.GetGameObject(identity);
 			if (g == null) {
-				g = Instantiate(o) as GameObject;
+				g = Instantiate(o);
 			}
 
 			g.GetComponent<TG_ObstacleController>().Reset();

@@ -166,7 +166,7 @@ public class TG_ResultScreen : MonoBehaviour
 			int totalSecond = Mathf.CeilToInt (TG_DataFunction.instance.gameData.giftTime);
 			int hour = totalSecond / 3600;
 			int minute = (totalSecond % 3600) / 60;
-			minute = Mathf.CeilToInt ((float)minute);
+			minute = Mathf.CeilToInt (minute);
 			string hourText = "" + hour;
 			if (hour < 10) {
 				hourText = "0" + hour;
@@ -222,7 +222,7 @@ public class TG_ResultScreen : MonoBehaviour
 			int totalSecond = Mathf.CeilToInt (TG_AdsManager.instance.rewardedDelayCounter);
 			int hour = totalSecond / 3600;
 			int minute = (totalSecond % 3600) / 60;
-			minute = Mathf.CeilToInt ((float)minute);
+			minute = Mathf.CeilToInt (minute);
 			string hourText = "" + hour;
 			if (hour < 10) {
 				hourText = "0" + hour;
@@ -322,8 +322,8 @@ public class TG_ResultScreen : MonoBehaviour
     /// </summary>
 	public void StartAnimatingSlider(){
         destParticlePlayed = false;
-		int distTempCurrent = (int)Mathf.FloorToInt(TG_Statistic.instance.distanceLast);
-		destinationCurrent = (int)Mathf.FloorToInt (distanceLast);
+		int distTempCurrent = Mathf.FloorToInt(TG_Statistic.instance.distanceLast);
+		destinationCurrent = Mathf.FloorToInt (distanceLast);
 		if (!isTouching () && !animationComplete) {
 			destTween = DOTween.To (() => destinationCurrent, x => destinationCurrent = x, distTempCurrent, 1.5f).OnUpdate (UpdateDestinationText).OnComplete (EndOfAnimatingDestination);
 		} else {
@@ -447,7 +447,7 @@ public class TG_ResultScreen : MonoBehaviour
     /// </summary>
     public void StartAnimating()
     {
-        var distTempCurrent = (int)Mathf.FloorToInt(TG_Statistic.instance.distanceCurrent);
+        var distTempCurrent = Mathf.FloorToInt(TG_Statistic.instance.distanceCurrent);
 		if (!isTouching ()) {
 			distTween = DOTween.To (() => distCurrent, x => distCurrent = x, distTempCurrent, 1f).OnUpdate (UpdateDistanceText).OnComplete (EndOfAnimatingDistance);
 		} else {
@@ -491,7 +491,7 @@ public class TG_ResultScreen : MonoBehaviour
     /// Animate collected coin on the screen
     /// </summary>
 	public void StartAnimatingCoin(){
-        var coinTempCurrent = (int)Mathf.FloorToInt(TG_Statistic.instance.coinCurrent);
+        var coinTempCurrent = Mathf.FloorToInt(TG_Statistic.instance.coinCurrent);
 		if (!isTouching () && !animationComplete && coinTempCurrent>0) {
 			coinTween = DOTween.To(()=> coinCurrent, x=> coinCurrent = x, coinTempCurrent, 1f).OnUpdate(UpdateCoinText).OnComplete(EndOfAnimatingCoin);
 		} else {

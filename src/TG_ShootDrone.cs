@@ -39,11 +39,11 @@ public class TG_ShootDrone : MonoBehaviour {
 	
 	void Shoot() {
 
-		GameObject g = TG_ObjectPooler.instance.GetGameObject(prefabBullet.name) as GameObject;
+		GameObject g = TG_ObjectPooler.instance.GetGameObject(prefabBullet.name);
 		if (g == null) {
-			g = Instantiate(prefabBullet) as GameObject;
+			g = Instantiate(prefabBullet);
 		}
-		TG_Bullet b = g.GetComponent<TG_Bullet>() as TG_Bullet;
+		TG_Bullet b = g.GetComponent<TG_Bullet>();
 		b.Reset ();
 
 		g.name = prefabBullet.name;

@@ -622,7 +622,7 @@ public class TG_StaticVars : MonoBehaviour
 		GameObject temp = TG_ObjectPooler.instance.GetGameObject(prefabName);
 		if(temp == null) // no reussable object
 		{
-			temp = GameObject.Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+			temp = GameObject.Instantiate(prefab, pos, Quaternion.identity);
 		}
 
 		temp.name = prefabName;
