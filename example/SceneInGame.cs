@@ -38,7 +38,6 @@ public static partial class Scenes
 		GameObject bg0 = Layer<TG_CreateBackground0> ("Background0Parent", -18f, -7f, 30f, 6, 0.3f);
 
 		GameObject hero = BuildHero ();
-		TG_CharacterController heroControl = hero.GetComponent<TG_CharacterController> ();
 
 		GameObject detector = Root ("GroundDetector");
 		detector.tag = "GroundDetector";

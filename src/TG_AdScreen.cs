@@ -101,8 +101,7 @@ public class TG_AdScreen : MonoBehaviour
     void DelayWhite()
     {
         whiteImage.DOFade(0, 0.2f).OnComplete(ScaleBonus);
-        Color clr = new Color(1, 1, 1, 1);
-        checkerBG.color = clr;
+        checkerBG.color = new Color(1, 1, 1, 1);
 
     }
 

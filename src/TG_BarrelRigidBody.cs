@@ -109,7 +109,7 @@ public class TG_BarrelRigidBody : MonoBehaviour {
 
         SetDead (true);
 
-        GameObject clone = Instantiate (fxHitPrefab, fxHitPos.position, Quaternion.identity);
+        Instantiate (fxHitPrefab, fxHitPos.position, Quaternion.identity);
         TG_StaticVars.instance.PlayCrashParticleSystem (fxHitPos.position);
     }
 

@@ -27,7 +27,7 @@ public class TG_CreateAnotherOnTheEnd : MonoBehaviour {
     protected virtual void Init() {
         player = TG_StaticVars.instance.player;
         playerRigidBody = player.GetComponent<Rigidbody>();
-        for (int i = 0, len = minCount; i < minCount; i++) {
+        for (int i = 0; i < minCount; i++) {
             CreateNext();
         }
     }
@@ -98,7 +98,6 @@ public class TG_CreateAnotherOnTheEnd : MonoBehaviour {
     protected virtual void MoveBackground() {
         if (player != null) {
             Vector3 currentPos = transform.position;
-            Vector3 playerPos = player.transform.position;
             // The layer moves opposite to the player: velocity 10, speed 0.5 and deltaTime 0.02
             // move it 0.1 units left.
             currentPos.x -= (playerRigidBody.velocity.x * speed * Time.deltaTime);

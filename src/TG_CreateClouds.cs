@@ -21,7 +21,7 @@ public class TG_CreateClouds : TG_CreateAnotherOnTheEnd {
     protected override void Init() {
         player = TG_StaticVars.instance.player;
         playerRigidBody = player.GetComponent<Rigidbody>();
-        for (int i = 0, len = minCount; i < minCount; i++) {
+        for (int i = 0; i < minCount; i++) {
             GameObject currentRoad;
             GameObject building = GetRandomPrefab();
             string pooledName = building.name;

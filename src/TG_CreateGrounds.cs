@@ -251,8 +251,7 @@ public class TG_CreateGrounds : MonoBehaviour
             coin2.name = pName;
             coin2.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, true);
             TG_ObjectPooler.instance.SaveGameObject(tColl.gameObject);
-            TG_PowerUp tt = coin2.GetComponent<TG_PowerUp>();
-            tt.Reset();
+            coin2.GetComponent<TG_PowerUp>().Reset();
         }
     }
 
@@ -277,8 +276,6 @@ public class TG_CreateGrounds : MonoBehaviour
         {
             return;
         }
-        float distX = Vector2.Distance(b1.posEnd, b2.posStart);
-
         float speedX = TG_PlayerManager.instance.mainCharControl.hSpeedMax;
         float speedY = TG_PlayerManager.instance.mainCharControl.vSpeed;
         float gravity = Physics.gravity.y * 1f;
@@ -389,8 +386,7 @@ public class TG_CreateGrounds : MonoBehaviour
                 coin.transform.position = new Vector3(currentPos.x, currentPos.y, 0f);
                 coin.transform.rotation = Quaternion.Euler(0, 0, 0);
                 coin.transform.SetParent(coinParent.transform, true);
-                TG_Coin ss = coin.GetComponent<TG_Coin>();
-                ss.Reset();
+                coin.GetComponent<TG_Coin>().Reset();
 
             }
             else
@@ -414,8 +410,7 @@ public class TG_CreateGrounds : MonoBehaviour
             coin2.name = pName;
             coin2.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, true);
             TG_ObjectPooler.instance.SaveGameObject(tColl.gameObject);
-            TG_PowerUp tt = coin2.GetComponent<TG_PowerUp>();
-            tt.Reset();
+            coin2.GetComponent<TG_PowerUp>().Reset();
         }
     }
 

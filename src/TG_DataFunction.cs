@@ -462,7 +462,6 @@ public class TG_DataFunction : MonoBehaviour
 		string[] idsArray = heroesId.Split (new Char[] { ',' });
 		int idsCount = 0;
 		int idsLength = idsArray.Length;
-		idsCount = 0;
 		for (; idsCount < idsLength; idsCount ++)
 		{
 			TG_Costume costume = TG_CostumeManager.instance.FindCostumeWithID (idsArray [idsCount]);
@@ -477,7 +476,6 @@ public class TG_DataFunction : MonoBehaviour
 		string[] hostageIdArray = hostageId.Split (new Char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		idsCount = 0;
 		idsLength = hostageIdArray.Length;
-		idsCount = 0;
 		for (; idsCount < idsLength; idsCount ++)
 		{
 			TG_Hostage hostage = TG_HostageManager.instance.FindHostageWithID (hostageIdArray [idsCount]);
@@ -529,14 +527,6 @@ public class TG_DataFunction : MonoBehaviour
 		System.DateTime tanggal = gameData.lastDate;
 		System.DateTime sekarang = System.DateTime.Now;
 
-		int years = sekarang.Year - tanggal.Year;
-		int months = sekarang.Month - tanggal.Month;
-		int dayss = sekarang.Day - tanggal.Day;
-		int hours = sekarang.Hour - tanggal.Hour;
-		int minutes = sekarang.Minute - tanggal.Minute;
-		int seconds = sekarang.Second - tanggal.Second;
-
-		float totaldays = years * 365 + months * 30 + dayss;
 		float difference = (float)(sekarang - tanggal).TotalSeconds;
 
 		gameData.giftTime -= difference;

@@ -150,7 +150,7 @@ public class TG_EnemyController : MonoBehaviour {
 
 		SetDead (true);
 
-        GameObject clone = Instantiate (fxHitPrefab, fxHitPos.position, Quaternion.identity);
+        Instantiate (fxHitPrefab, fxHitPos.position, Quaternion.identity);
         TG_StaticVars.instance.PlayPunchParticleSystem (fxHitPos.position);
 
         TG_Statistic.instance.enemyKilledTotal++;

@@ -19,7 +19,6 @@ public class TG_EnemyCreator : MonoBehaviour {
             for (i = 0; i < totalEnemyPrefab; i++)
             {
                 GameObject enemyPrefab = TG_EnemyManager.instance.enemyPrefabs[i];
-                string enemyName = enemyPrefab.name;
                 GameObject thy = Instantiate(enemyPrefab);
                 TG_ObjectPooler.instance.SaveGameObject(thy);
             }
@@ -31,7 +30,6 @@ public class TG_EnemyCreator : MonoBehaviour {
             for (i = 0; i < totalEnemyBarrelPrefab; i++)
             {
                 GameObject enemyBarrelPrefab = TG_EnemyManager.instance.enemyBarrelPrefabs[i];
-                string enemyName = enemyBarrelPrefab.name;
                 GameObject thy = Instantiate(enemyBarrelPrefab);
                 TG_EnemyPushBarrel pushBarrel = thy.GetComponent<TG_EnemyPushBarrel>();
                 // CreateBarrel always instantiates a fresh barrel, so the pool gets a barrel for

@@ -81,8 +81,7 @@ public class TG_FacebookController : MonoBehaviour {
 	}
 
 	public bool GetLoginStatus() {
-		bool isLoggedIn = FB.IsLoggedIn;
-		return isLoggedIn;
+		return FB.IsLoggedIn;
 	}
 
 	public void FBInit() {
@@ -149,10 +148,8 @@ public class TG_FacebookController : MonoBehaviour {
 	public void FBShare() {
 		description = "Can you beat my best distance : " + (int)TG_Statistic.instance.distanceBest + "m? Play it now!";
 		int index = UnityEngine.Random.Range (0, featureImagesUrl.Length);
-		string link = "";
 		bonusShareGiven = false;
-		link = googlePlayUrl;
-		FB.FeedShare ("", new Uri (link), title, caption, description, new Uri (featureImagesUrl [index]), "", ShareCallBack);
+		FB.FeedShare ("", new Uri (googlePlayUrl), title, caption, description, new Uri (featureImagesUrl [index]), "", ShareCallBack);
 	}
 
 	private void ShareCallBack(IResult result) {
@@ -321,9 +318,7 @@ public class TG_FacebookController : MonoBehaviour {
 			string url = TG_MobileManager.instance.basePhpUrl + "/InsertOrModifyBestDistance.php";
 			WWWForm form = new WWWForm ();
 			form.AddField ("fbID", instance.myData.id);
-			string os = "";
-			os = "android";
-			form.AddField ("os", os);
+			form.AddField ("os", "android");
 			form.AddField ("bestDistance", "" + TG_Statistic.instance.distanceBest);
 			if (myData.script != null) {
 				myData.script.realDistance = TG_Statistic.instance.distanceBest;
@@ -347,8 +342,7 @@ public class TG_FacebookController : MonoBehaviour {
 			if (y.score != null && x.score != null) {
 				float xScore = float.Parse (x.score);
 				float yScore = float.Parse (y.score);
-				int result = yScore.CompareTo (xScore);
-				return result;
+				return yScore.CompareTo (xScore);
 			}
 			return 0;
 		}

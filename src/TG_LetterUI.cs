@@ -40,9 +40,7 @@ public class TG_LetterUI : MonoBehaviour {
             t.text = s[i].ToString();
             
             
-            Color color = t.color;
-            color = Color.black;
-            t.color = color;
+            t.color = Color.black;
 
             savedText.Add(t);
         }
@@ -61,9 +59,7 @@ public class TG_LetterUI : MonoBehaviour {
 
         yield return null;
         int currentTextIndex = TG_StaticVars.instance.textIndex - 1;
-        Color clr = savedText[currentTextIndex].color;
-        clr = Color.white;
-        savedText[currentTextIndex].color = clr;
+        savedText[currentTextIndex].color = Color.white;
 
         yield return new WaitForSeconds(1f);
         uiAnim.FadeOut(1f);

@@ -60,7 +60,7 @@ public class TG_Missile : MonoBehaviour {
 		rigidBody.AddTorque (rotFactor, ForceMode.Impulse);
 		
 		
-		GameObject g = Instantiate(fxHitPrefab, fxHitPos.position, Quaternion.identity);
+		Instantiate(fxHitPrefab, fxHitPos.position, Quaternion.identity);
 
 		TG_StaticVars.instance.PlayBoomParticleSystem(fxHitPos.position);
 		

@@ -126,7 +126,7 @@ public class TG_ObstacleController : MonoBehaviour {
 		
 		SetDead(true);
 		
-		GameObject g = Instantiate(fxHitPrefab, fxHitPos.position, Quaternion.identity);
+		Instantiate(fxHitPrefab, fxHitPos.position, Quaternion.identity);
 
 		TG_StaticVars.instance.PlayCrashParticleSystem(fxHitPos.position);
 

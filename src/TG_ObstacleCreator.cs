@@ -14,8 +14,6 @@ public class TG_ObstacleCreator : MonoBehaviour {
 			int c = theme.obstaclePrefabs.Count;
 			for (j = 0; j < c; j++) {
 				GameObject o = theme.obstaclePrefabs [j];
-				string identity = o.name;
-
 				GameObject t = Instantiate(o);
 				t.GetComponent<TG_ObstacleController>().Reset();
 				TG_ObjectPooler.instance.SaveGameObject(t);

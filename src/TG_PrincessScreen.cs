@@ -353,8 +353,7 @@ public class TG_PrincessScreen : MonoBehaviour {
 		// swap is not seen.
 		whiteImage.DOFade (0, 0.2f).OnComplete (ShowCongratulation);		
 		cage.gameObject.SetActive (false);
-		Color c = new Color (1f, 1f, 1f, 1f);
-		checkerBG.color = c;
+		checkerBG.color = new Color (1f, 1f, 1f, 1f);
 	}
 
 	void ShowCongratulation(){

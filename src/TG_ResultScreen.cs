@@ -313,8 +313,7 @@ public class TG_ResultScreen : MonoBehaviour
 
 	public void SetSliderPercentage(float valueInitial, float valueStart, float valueEnd){
 		destinationValue.text = "" + Mathf.Floor(valueInitial)+"/"+Mathf.Floor(valueEnd)+" M";
-		float percentage = valueInitial/valueEnd;
-		slider.value = percentage;
+		slider.value = valueInitial/valueEnd;
 	}
 
     /// <summary>
@@ -334,8 +333,7 @@ public class TG_ResultScreen : MonoBehaviour
 	private void UpdateDestinationText(){
 		if(!isTouching() && !animationComplete){
 			destinationValue.text = "" + Mathf.Floor(destinationCurrent)+"/"+Mathf.Floor(TG_Statistic.instance.destinationCurrent)+" M";
-			float percentage = destinationCurrent/TG_Statistic.instance.destinationCurrent;
-			slider.value = percentage;
+			slider.value = destinationCurrent/TG_Statistic.instance.destinationCurrent;
 			if (slider.value >= 1f && !destParticlePlayed) {
 				destParticlePlayed = true;
 				destParticle.Play ();
@@ -351,8 +349,7 @@ public class TG_ResultScreen : MonoBehaviour
 
 	private void EndOfAnimatingDestination(){
 		destinationValue.text = "" + Mathf.FloorToInt (TG_Statistic.instance.distanceLast)+"/"+Mathf.Floor(TG_Statistic.instance.destinationCurrent)+" M";
-		float percentage = TG_Statistic.instance.distanceLast/TG_Statistic.instance.destinationCurrent;
-		slider.value = percentage;
+		slider.value = TG_Statistic.instance.distanceLast/TG_Statistic.instance.destinationCurrent;
 		if (TG_Statistic.instance.distanceLast >= TG_Statistic.instance.destinationCurrent) {
 			if (!destParticlePlayed) {
 				destParticlePlayed = true;

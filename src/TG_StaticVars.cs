@@ -379,9 +379,7 @@ public class TG_StaticVars : MonoBehaviour
 		Vector3 posTemp = pos;
 		posTemp.y -= 200.0f;
 		RaycastHit hit;
-		bool b = Physics.Linecast(pos, posTemp, out hit, instance.layerMaskGround);
-
-		return b;
+		return Physics.Linecast(pos, posTemp, out hit, instance.layerMaskGround);
 	}
 
 	private Vector3 GetHitPos(Vector3 pos)
