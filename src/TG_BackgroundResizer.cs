@@ -38,11 +38,11 @@ public class TG_BackgroundResizer : MonoBehaviour
 	        var scale = new Vector3(heightRatio, heightRatio, 1);
 	      
 	        //then check if the width is ok, else we change the scale base on the width ratio.
-	        var minScale = width * heightRatio;
+	        var scaledWidth = width * heightRatio;
 	        // Example: a view 10 high at 16:9 is about 17.8 wide, and a 5 by 5 sprite gets a
 	        // heightRatio of 2. Its width of 10 is less than 17.8, so both axes use a scale of
 	        // about 3.56.
-	        if (minScale < worldScreenWidth)
+	        if (scaledWidth < worldScreenWidth)
 	        {
 		        scale.x = widthRatio;
 		        scale.y = widthRatio;

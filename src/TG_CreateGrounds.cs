@@ -241,17 +241,17 @@ public class TG_CreateGrounds : MonoBehaviour
                 tColl = coinGroup.transform.GetChild(coinGroup.transform.childCount - 1);
             }
             string pName = TG_StaticVars.instance.powerupPrefab.name;
-            GameObject coin2 = TG_ObjectPooler.instance.GetGameObject(pName);
-            if (coin2 == null)
+            GameObject powerUp = TG_ObjectPooler.instance.GetGameObject(pName);
+            if (powerUp == null)
             {
-                coin2 = UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
+                powerUp = UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
             }
-            coin2.transform.position = tColl.position;
-            coin2.transform.rotation = Quaternion.identity;
-            coin2.name = pName;
-            coin2.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, true);
+            powerUp.transform.position = tColl.position;
+            powerUp.transform.rotation = Quaternion.identity;
+            powerUp.name = pName;
+            powerUp.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, true);
             TG_ObjectPooler.instance.SaveGameObject(tColl.gameObject);
-            coin2.GetComponent<TG_PowerUp>().Reset();
+            powerUp.GetComponent<TG_PowerUp>().Reset();
         }
     }
 
@@ -400,17 +400,17 @@ public class TG_CreateGrounds : MonoBehaviour
             int rnd2 = UnityEngine.Random.Range(0, coinParent.transform.childCount);
             Transform tColl = coinParent.transform.GetChild(rnd2);
             string pName = TG_StaticVars.instance.powerupPrefab.name;
-            GameObject coin2 = TG_ObjectPooler.instance.GetGameObject(pName);
-            if (coin2 == null)
+            GameObject powerUp = TG_ObjectPooler.instance.GetGameObject(pName);
+            if (powerUp == null)
             {
-                coin2 = UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
+                powerUp = UnityEngine.Object.Instantiate(TG_StaticVars.instance.powerupPrefab, tColl.position, Quaternion.identity);
             }
-            coin2.transform.position = tColl.position;
-            coin2.transform.rotation = Quaternion.identity;
-            coin2.name = pName;
-            coin2.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, true);
+            powerUp.transform.position = tColl.position;
+            powerUp.transform.rotation = Quaternion.identity;
+            powerUp.name = pName;
+            powerUp.transform.SetParent(TG_StaticVars.instance.ObjectParent.transform, true);
             TG_ObjectPooler.instance.SaveGameObject(tColl.gameObject);
-            coin2.GetComponent<TG_PowerUp>().Reset();
+            powerUp.GetComponent<TG_PowerUp>().Reset();
         }
     }
 
@@ -437,8 +437,8 @@ public class TG_CreateGrounds : MonoBehaviour
                     continue;
                 }
 
-                float distX = Vector2.Distance(enemy.position, obstacle.position);
-                if (distX <= 4f)
+                float dist = Vector2.Distance(enemy.position, obstacle.position);
+                if (dist <= 4f)
                 {
                     int rnd = UnityEngine.Random.Range(0, 2);
                     
@@ -488,8 +488,8 @@ public class TG_CreateGrounds : MonoBehaviour
                     continue;
                 }
 
-                float distX = Vector2.Distance(e1.position, e2.position);
-                if (distX <= 4f)
+                float dist = Vector2.Distance(e1.position, e2.position);
+                if (dist <= 4f)
                 {
                     TG_EnemyPushBarrel barrel = e1.gameObject.GetComponent<TG_EnemyPushBarrel>();
                     if(barrel != null && barrel.barrel != null)
@@ -520,8 +520,8 @@ public class TG_CreateGrounds : MonoBehaviour
                     continue;
                 }
 
-                float distX = Vector2.Distance(e1.position, e2.position);
-                if (distX <= 4f)
+                float dist = Vector2.Distance(e1.position, e2.position);
+                if (dist <= 4f)
                 {
                     b.obstacles.Remove(e1.gameObject);
                     Destroy(e1.gameObject);

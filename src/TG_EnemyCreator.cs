@@ -19,8 +19,8 @@ public class TG_EnemyCreator : MonoBehaviour {
             for (i = 0; i < totalEnemyPrefab; i++)
             {
                 GameObject enemyPrefab = TG_EnemyManager.instance.enemyPrefabs[i];
-                GameObject thy = Instantiate(enemyPrefab);
-                TG_ObjectPooler.instance.SaveGameObject(thy);
+                GameObject enemy = Instantiate(enemyPrefab);
+                TG_ObjectPooler.instance.SaveGameObject(enemy);
             }
 
             //===========================instantiate enemy barrel
@@ -30,13 +30,13 @@ public class TG_EnemyCreator : MonoBehaviour {
             for (i = 0; i < totalEnemyBarrelPrefab; i++)
             {
                 GameObject enemyBarrelPrefab = TG_EnemyManager.instance.enemyBarrelPrefabs[i];
-                GameObject thy = Instantiate(enemyBarrelPrefab);
-                TG_EnemyPushBarrel pushBarrel = thy.GetComponent<TG_EnemyPushBarrel>();
+                GameObject enemy = Instantiate(enemyBarrelPrefab);
+                TG_EnemyPushBarrel pushBarrel = enemy.GetComponent<TG_EnemyPushBarrel>();
                 // CreateBarrel always instantiates a fresh barrel, so the pool gets a barrel for
                 // each pusher as well as the pusher itself.
                 pushBarrel.CreateBarrel();
                 TG_ObjectPooler.instance.SaveGameObject(pushBarrel.barrel);
-                TG_ObjectPooler.instance.SaveGameObject(thy);
+                TG_ObjectPooler.instance.SaveGameObject(enemy);
             }
         }
 

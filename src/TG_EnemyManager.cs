@@ -22,7 +22,7 @@ public class TG_EnemyManager : MonoBehaviour {
 
     float enemySkySpawnCounter;
 
-    float randomSpawnEnemySkyDelay;
+    float randomSpawnEnemySkyDist;
 
     private void Awake ()
     {
@@ -79,16 +79,16 @@ public class TG_EnemyManager : MonoBehaviour {
     {
         if (TG_Statistic.instance != null && TG_StaticVars.instance!=null && TG_StaticVars.instance.gameStarted && TG_PlayerManager.instance.mainCharControl!=null && !TG_PlayerManager.instance.mainCharControl.dead && !TG_StaticVars.instance.tutorialOn)
         {
-            if(randomSpawnEnemySkyDelay <= 0)
+            if(randomSpawnEnemySkyDist <= 0)
             {
-                float baseDelay = TG_StaticVars.instance.startSpawningEnemySkyAfterDist;
+                float baseDist = TG_StaticVars.instance.startSpawningEnemySkyAfterDist;
 
-                // The threshold is drawn between baseDelay and baseDelay + 3; for example, base 50
+                // The threshold is drawn between baseDist and baseDist + 3; for example, base 50
                 // gives 50 to 53.
-                randomSpawnEnemySkyDelay = Random.Range(baseDelay, baseDelay + 3);
+                randomSpawnEnemySkyDist = Random.Range(baseDist, baseDist + 3);
             }
 
-            if (TG_Statistic.instance.distanceCurrent > randomSpawnEnemySkyDelay)
+            if (TG_Statistic.instance.distanceCurrent > randomSpawnEnemySkyDist)
             {
                 enemySkySpawnCounter += Time.deltaTime;
 
@@ -97,11 +97,11 @@ public class TG_EnemyManager : MonoBehaviour {
                     enemySkySpawnCounter = 0;
                     instance.CreateEnemyInTheSky();
 
-                    float baseDelay = TG_StaticVars.instance.startSpawningEnemySkyAfterDist;
+                    float baseDist = TG_StaticVars.instance.startSpawningEnemySkyAfterDist;
 
                     // The threshold is redrawn from the same base, so the distance check stays
                     // passed and later spawns are paced only by the timer.
-                    randomSpawnEnemySkyDelay = Random.Range(baseDelay, baseDelay + 3);
+                    randomSpawnEnemySkyDist = Random.Range(baseDist, baseDist + 3);
                 }
             }
         }

@@ -130,8 +130,8 @@ public class TG_MainMenuBar : MonoBehaviour {
         if (TG_StaticVars.instance == null)
             return;
 
-        int counter = TG_StaticVars.instance.languageScreen.selectedIndex;
-        flagImage.sprite = TG_StaticVars.instance.languageScreen.languages[counter].GetComponent<Image>().sprite;
+        int selectedIndex = TG_StaticVars.instance.languageScreen.selectedIndex;
+        flagImage.sprite = TG_StaticVars.instance.languageScreen.languages[selectedIndex].GetComponent<Image>().sprite;
 
         leaderboardButton.interactable = TG_MobileManager.instance.connected;
     }

@@ -42,9 +42,9 @@ public class TG_PlayGamesUI : MonoBehaviour {
         }
 
 
-    void SetupPlayPanel(bool status)
+    void SetupPlayPanel(bool open)
     {
-        if (status) {
+        if (open) {
             Time.timeScale = 0;
             playgamesPanel.SetActive(true);
             DisplayUI();

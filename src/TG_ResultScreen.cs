@@ -538,11 +538,11 @@ public class TG_ResultScreen : MonoBehaviour
     }
 
 	void GetRandomTitle(){
-		int title = Random.Range (0, phrases.Count);
-		titleText.text = phrases [title].text;
-		titleText.font = phrases [title].font;
-		titleText.fontSize = phrases [title].fontSize;
-		phraseIndex = title;
+		int index = Random.Range (0, phrases.Count);
+		titleText.text = phrases [index].text;
+		titleText.font = phrases [index].font;
+		titleText.fontSize = phrases [index].fontSize;
+		phraseIndex = index;
 	}
 
 	public void ChangeTitleLanguage(){

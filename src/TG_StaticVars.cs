@@ -609,8 +609,8 @@ public class TG_StaticVars : MonoBehaviour
 	public GameObject PickRandomPunchParticleSystem()
 	{
 		int count = particlePow.Count;
-		int o = UnityEngine.Random.Range(0, count);
-		return particlePow[o];
+		int index = UnityEngine.Random.Range(0, count);
+		return particlePow[index];
 	}
 
 	public void PlayPunchParticleSystem(Vector3 pos)
