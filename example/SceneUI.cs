@@ -341,7 +341,7 @@ public static partial class Scenes
 		Transform t = g.transform;
 		Txt (t, "Title", "Challenges", "UI_Challenges");
 		cs.challengeItems = new TG_ChallengeItem [3];
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < cs.challengeItems.Length; i++)
 		{
 			Transform it = Ui ("Challenge" + i, t).transform;
 			TG_ChallengeItem item = cs.challengeItems [i] = it.gameObject.AddComponent<TG_ChallengeItem> ();
@@ -458,7 +458,7 @@ public static partial class Scenes
 		Txt (t, "Title", "Do you like the game? Rate us!");
 		r.starsEmpty = new GameObject [5];
 		r.starsFull = new GameObject [5];
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < r.starsEmpty.Length; i++)
 		{
 			Button star = On (Btn (t, "Star" + (i + 1)), r, "StarSelected", i + 1);
 			r.starsEmpty [i] = star.gameObject;

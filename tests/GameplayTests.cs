@@ -181,7 +181,7 @@ public class GameplayTests
 	{
 		using var play = Run (tutorial: true);
 		string[] texts = { "Foes ahead!", "Grab the coins", "Watch out for obstacles!", "Tap to jump", "Tap again in the air", "You are ready." };
-		for (int step = 0; step < 6; step++)
+		for (int step = 0; step < texts.Length; step++)
 		{
 			play.Drive (15f, () => SV.tutorialPaused);
 			Assert.Equal (step, SV.tutorialStep);
@@ -239,7 +239,7 @@ public class GameplayTests
 		PM.powerUpDuration = 1f;
 		play.Drive (2f);	//	full speed
 		string[] rides = { "Bike", null, "Plane", "Horsey", null, "Ufo" };
-		for (int k = 0; k < 6; k++)
+		for (int k = 0; k < rides.Length; k++)
 		{
 			PM.powerUpPicked = k;
 			PM.GivePowerUp ();	//	as the panel's button gives it

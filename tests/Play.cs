@@ -63,9 +63,9 @@ public sealed class Play : IDisposable
 		string tap = null;
 		if (next != null && grounded && cur != null && cur.posEnd.x - p.x < 1.2f + (next.posStart.y - cur.posEnd.y) * 0.3f)
 			tap = "TapJump";
-		else if (next != null && !grounded && rb.velocity.y < 2f && (cur == null || cur.posEnd.x - p.x < 1.5f) && p.y - 0.8f < next.posStart.y + 1f && Hero.jumpCounter < 2)
+		else if (next != null && !grounded && rb.velocity.y < 2f && (cur == null || cur.posEnd.x - p.x < 1.5f) && p.y - 0.8f < next.posStart.y + 1f && Hero.jumpCounter < Hero.jumpMaxNum)
 			tap = "TapJump";
-		else if (punch && Physics.OverlapBox (p + new Vector3 (2.5f, 0f, 0f), new Vector3 (2.5f, 1.2f, 5f), Quaternion.identity, 1 << 10).Any (c => c.tag != "Untagged"))
+		else if (punch && Physics.OverlapBox (p + new Vector3 (2.5f, 0f, 0f), new Vector3 (2.5f, 1.2f, 5f), Quaternion.identity, Hero.hitMask).Any (c => c.tag != "Untagged"))
 			tap = "TapAttack";
 		if (tap != null)
 			Do ("click " + tap);

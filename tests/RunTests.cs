@@ -160,7 +160,7 @@ public class RunTests
 
 		play.Do ("wait 1.5");
 		Vector3 p = Hero.transform.position;
-		Assert.True (Physics.Linecast (p, p + Vector3.down * 0.9f, out RaycastHit hit, 1 << 8), "landed at " + p);
+		Assert.True (Physics.Linecast (p, p + Vector3.down * 0.9f, out RaycastHit hit, Sv.layerMaskGround), "landed at " + p);
 		Assert.Equal (hit.collider.bounds.max.y + 0.8f, p.y, 2);
 		Assert.Equal (0, Hero.jumpCounter);
 		Assert.False (play.Logged ("[screen] ResultScreen shown"));
